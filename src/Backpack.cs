@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+/// <summary>
+/// Empty component with no behaviour.
+/// </summary>
+public class Backpack : MonoBehaviour {
+    void Start()
+    {
+   
+    }
+    void Update()
+    {
+
+    }
+}
