@@ -148,7 +148,7 @@ public class Constructor : MonoBehaviour
         _hammer.SetActive(false);
 
         enabled = true;
-        Cursor.SetCursor(_cursorTexture, Vector2.zero, CursorMode.Auto);
+        UnityEngine.Cursor.SetCursor(_cursorTexture, Vector2.zero, CursorMode.Auto);
     }
 
     public void CloseConstructor()
@@ -165,7 +165,7 @@ public class Constructor : MonoBehaviour
         _hammer.SetActive(true);
 
         enabled = false;
-        Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+        UnityEngine.Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
 
         // A piece still held on close is dropped back into physics rather than placed.
         if(_currentObj) 

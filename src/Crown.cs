@@ -17,7 +17,7 @@ public class Crown : MonoBehaviour
         {1,1,1,1,1 },
         {0,1,1,1,0 },
     };
-    private GameObject _fruit;
+    public GameObject _fruit;
     void Update() 
     {
     }
@@ -51,7 +51,7 @@ public class Crown : MonoBehaviour
         }
     }
 
-    IEnumerator CreateFruit() 
+    public IEnumerator CreateFruit() 
     {
         while (true)
         {

@@ -46,8 +46,8 @@ public class Root : MonoBehaviour
         _star.name = "OakLog";
         _star.tag = "Ground";
         _star.transform.parent = transform;
-        // Requires a TreeScript on the same object; without it this throws.
-        gameObject.GetComponent<TreeScript>().WriteBlock(_star);
+        // Requires a Tree on the same object; without it this throws.
+        gameObject.GetComponent<Tree>().WriteBlock(_star);
         _iteration++;
     }
 
@@ -106,7 +106,7 @@ public class Root : MonoBehaviour
                     _star.name = "OakLog";
                     _star.tag = "Ground";
                     _star.transform.parent = transform;
-                    gameObject.GetComponent<TreeScript>().WriteBlock(_star);
+                    gameObject.GetComponent<Tree>().WriteBlock(_star);
                     _iteration++;
                 }
 
@@ -132,7 +132,7 @@ public class Root : MonoBehaviour
 
     private void GeneratorCrown()
     {
-        _block.gameObject.AddComponent<TreeCrown>();
+        _block.gameObject.AddComponent<Crown>();
         for (int i = 0; i < 5; i++)
         {
             for (int j = 0; j < 5; j++)
@@ -154,16 +154,20 @@ public class Root : MonoBehaviour
                     _leave.layer = 6;
                     _leave.name = "Leaves";
                     // Leaves are children of the top log and are also registered with its
-                    // TreeCrown.
+                    // Crown.
                     _leave.transform.parent = _block;
                     _leaves.Add(_leave);
-                    _block.gameObject.GetComponent<TreeCrown>().leavesO.Add(_leave);
+                    _block.gameObject.GetComponent<Crown>()._leavesObj.Add(_leave);
                     if (_spaling != null)
                     {
-                        _block.gameObject.GetComponent<TreeCrown>()._spaling = _spaling;
+                        _block.gameObject.GetComponent<Crown>()._fruit = _spaling;
                     }
                 }
             }
+        }
+        if (_spaling != null)
+        {
+            _block.gameObject.GetComponent<Crown>().StartCoroutine(_block.gameObject.GetComponent<Crown>().CreateFruit());
         }
     }
 }

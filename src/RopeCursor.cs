@@ -82,7 +82,7 @@ public class RopeCursor : MonoBehaviour
         _rope = _obj;
         _rope.SetActive(false);
         enabled = true;
-        Cursor.SetCursor(_cursorTexture, Vector2.zero, CursorMode.Auto);
+        UnityEngine.Cursor.SetCursor(_cursorTexture, Vector2.zero, CursorMode.Auto);
     }
 
     public void CloseRope()
@@ -95,7 +95,7 @@ public class RopeCursor : MonoBehaviour
             _levelManager.enabled = true;
             _rope.SetActive(true);
             enabled = false;
-            Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+            UnityEngine.Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
             _first = null;
             _second = null;
             // Only the start anchor is destroyed; it is the one left dangling when the mode is

@@ -1,0 +1,364 @@
+// Stand-in for the Unity engine (not Unity's code): plain 2D physics. Bodies move by their velocity,
+// joints carry bodies along, overlaps raise contact messages; no gravity and no collision response.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float mass = 1;
+        public RigidbodyType2D bodyType;
+        public RigidbodyInterpolation2D interpolation;
+        public bool freezeRotation;
+
+        public float rotation
+        {
+            get { return transform.eulerAngles.z; }
+            set { transform.eulerAngles = new Vector3(0, 0, value); }
+        }
+
+        public Vector2 position => transform.position;
+
+        public void AddForce(Vector2 force)
+        {
+            if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass * Time.fixedDeltaTime;
+        }
+
+        public void MoveRotation(float angle) { rotation = angle; }
+    }
+
+    public class Joint2D : Behaviour
+    {
+        public Rigidbody2D connectedBody;
+        public bool enableCollision;
+        public float breakForce = float.PositiveInfinity;
+        internal Rigidbody2D boundTo;
+        internal bool bound;
+        internal Vector3 offset;
+    }
+
+    public class AnchoredJoint2D : Joint2D
+    {
+        public Vector2 anchor;
+        public Vector2 connectedAnchor;
+    }
+
+    public class FixedJoint2D : AnchoredJoint2D { }
+    public class HingeJoint2D : AnchoredJoint2D { }
+
+    public class DistanceJoint2D : AnchoredJoint2D
+    {
+        public float distance = 1;
+        public bool maxDistanceOnly;
+    }
+
+    public class Effector2D : Behaviour { }
+
+    public class SurfaceEffector2D : Effector2D
+    {
+        public float speed;
+    }
+
+    public class BuoyancyEffector2D : Effector2D
+    {
+        public float flowMagnitude;
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                    if (t.GetComponent<Rigidbody2D>() is Rigidbody2D rb && rb) return rb;
+                return null;
+            }
+        }
+
+        internal virtual Vector2 LocalSize => Vector2.one;
+
+        internal Vector2 Center => transform.TransformPoint(offset);
+
+        /// <summary>Half extents of the world box.</summary>
+        internal Vector2 Extents
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                float hx = Math.Abs(LocalSize.x * s.x) / 2, hy = Math.Abs(LocalSize.y * s.y) / 2;
+                float a = transform.eulerAngles.z * Mathf.Deg2Rad;
+                float c = Math.Abs(Mathf.Cos(a)), n = Math.Abs(Mathf.Sin(a));
+                return new Vector2(c * hx + n * hy, n * hx + c * hy);
+            }
+        }
+
+        internal virtual float Radius => -1;
+
+        internal bool Contains(Vector2 p)
+        {
+            Vector2 d = p - Center;
+            if (Radius >= 0) return d.sqrMagnitude <= Radius * Radius;
+            Vector2 e = Extents;
+            return Math.Abs(d.x) <= e.x && Math.Abs(d.y) <= e.y;
+        }
+
+        /// <summary>Distance from p to the nearest point of the shape (0 inside).</summary>
+        internal float DistanceTo(Vector2 p)
+        {
+            Vector2 d = p - Center;
+            if (Radius >= 0) return Math.Max(0, d.magnitude - Radius);
+            Vector2 e = Extents;
+            float dx = Math.Max(0, Math.Abs(d.x) - e.x), dy = Math.Max(0, Math.Abs(d.y) - e.y);
+            return (float)Math.Sqrt(dx * dx + dy * dy);
+        }
+
+        internal bool OverlapsBox(Vector2 c, Vector2 e)
+        {
+            Vector2 d = Center - c;
+            if (Radius >= 0)
+            {
+                float dx = Math.Max(0, Math.Abs(d.x) - e.x), dy = Math.Max(0, Math.Abs(d.y) - e.y);
+                return dx * dx + dy * dy < Radius * Radius;
+            }
+            Vector2 m = Extents;
+            return Math.Abs(d.x) < m.x + e.x - 1e-4f && Math.Abs(d.y) < m.y + e.y - 1e-4f;
+        }
+
+        internal bool Overlaps(Collider2D o)
+        {
+            if (o.Radius >= 0 && Radius >= 0) return (Center - o.Center).magnitude < Radius + o.Radius - 1e-4f;
+            if (o.Radius >= 0) return o.OverlapsBox(Center, Extents);
+            return OverlapsBox(o.Center, o.Extents);
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Vector2 LocalSize => size;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+
+        internal override float Radius
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+            }
+        }
+    }
+
+    /// <summary>Taken as a unit box.</summary>
+    public class PolygonCollider2D : Collider2D { }
+
+    public class Collision2D
+    {
+        public Collider2D collider { get; internal set; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody2D rigidbody => collider.attachedRigidbody;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public float distance { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public Transform transform => collider == null ? null : collider.attachedRigidbody ? collider.attachedRigidbody.transform : collider.transform;
+        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
+        public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        internal static List<Collider2D> Colliders()
+        {
+            var list = new List<Collider2D>();
+            foreach (GameObject g in Host.AllObjects())
+                if (g.activeInHierarchy)
+                    foreach (Component c in g.components)
+                        if (c is Collider2D col && col.enabled) list.Add(col);
+            return list;
+        }
+
+        private static IEnumerable<Collider2D> InMask(int mask)
+        {
+            return Colliders().Where(c => (mask & (1 << c.gameObject.layer)) != 0);
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            RaycastHit2D best = default(RaycastHit2D);
+            float bestT = float.PositiveInfinity;
+            bool point = direction.sqrMagnitude < 1e-12f;
+            Vector2 dir = direction.normalized;
+            foreach (Collider2D c in InMask(layerMask).OrderBy(c => c.transform.position.z))
+            {
+                float t;
+                if (c.Contains(origin)) t = 0;
+                else if (point) continue;
+                else
+                {
+                    t = March(c, origin, dir, distance);
+                    if (t < 0) continue;
+                }
+                if (t < bestT)
+                {
+                    bestT = t;
+                    best = new RaycastHit2D { collider = c, distance = t, point = origin + dir * t };
+                }
+            }
+            return best;
+        }
+
+        /// <summary>How far along the ray the shape starts, or -1.</summary>
+        private static float March(Collider2D c, Vector2 o, Vector2 d, float max)
+        {
+            if (c.Radius >= 0)
+            {
+                Vector2 m = o - c.Center;
+                float b = m.x * d.x + m.y * d.y, q = m.sqrMagnitude - c.Radius * c.Radius;
+                float disc = b * b - q;
+                if (disc < 0) return -1;
+                float t = -b - (float)Math.Sqrt(disc);
+                return t >= 0 && t <= max ? t : -1;
+            }
+            Vector2 ce = c.Center, e = c.Extents;
+            float tmin = 0, tmax = max;
+            for (int i = 0; i < 2; i++)
+            {
+                float oi = i == 0 ? o.x : o.y, di = i == 0 ? d.x : d.y;
+                float lo = (i == 0 ? ce.x - e.x : ce.y - e.y), hi = (i == 0 ? ce.x + e.x : ce.y + e.y);
+                if (Math.Abs(di) < 1e-9f) { if (oi < lo || oi > hi) return -1; continue; }
+                float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                tmin = Math.Max(tmin, t1);
+                tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) return -1;
+            }
+            return tmin;
+        }
+
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
+        {
+            return InMask(layerMask).Where(c => c.OverlapsBox(point, size / 2)).ToArray();
+        }
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        {
+            return InMask(layerMask).Where(c => c.DistanceTo(point) < radius).ToArray();
+        }
+
+        private static bool Carried(Rigidbody2D rb, List<Joint2D> joints)
+        {
+            return joints.Any(j => j.connectedBody == rb || (j.connectedBody == null && j.GetComponent<Rigidbody2D>() == rb)) ||
+                   rb.GetComponent<HingeJoint2D>() is HingeJoint2D h && h && h.connectedBody;
+        }
+
+        /// <summary>One fixed step: free bodies move, joints carry theirs, then contacts are sent.</summary>
+        internal static void Step(float dt)
+        {
+            var objects = Host.AllObjects().Where(g => g.activeInHierarchy).ToList();
+            var bodies = objects.SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList();
+            var joints = objects.SelectMany(g => g.components.OfType<Joint2D>())
+                .Where(j => j.enabled && !(j is DistanceJoint2D)).ToList();
+            foreach (Rigidbody2D rb in bodies)
+            {
+                if (rb.bodyType == RigidbodyType2D.Static || Carried(rb, joints)) continue;
+                rb.transform.position += (Vector3)(rb.velocity * dt);
+                if (!rb.freezeRotation && rb.angularVelocity != 0) rb.rotation += rb.angularVelocity * dt;
+            }
+            foreach (Joint2D j in joints)
+            {
+                Rigidbody2D own = j.GetComponent<Rigidbody2D>();
+                if (own == null) continue;
+                bool hinge = j is HingeJoint2D;
+                Rigidbody2D lead = hinge || j.connectedBody == null ? j.connectedBody : own;
+                Rigidbody2D led = hinge ? own : j.connectedBody ?? own;
+                if (!j.bound || j.boundTo != j.connectedBody)
+                {
+                    j.bound = true;
+                    j.boundTo = j.connectedBody;
+                    j.offset = lead ? led.transform.position - lead.transform.position : led.transform.position;
+                }
+                if (lead)
+                {
+                    led.transform.position = lead.transform.position + j.offset;
+                    led.velocity = lead.velocity;
+                }
+                else
+                {
+                    led.transform.position = j.offset;
+                    led.velocity = Vector2.zero;
+                }
+            }
+            Contacts(objects);
+        }
+
+        private static void Contacts(List<GameObject> objects)
+        {
+            var cols = objects.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            var bodies = cols.ToDictionary(c => c, c => c.attachedRigidbody);
+            for (int i = 0; i < cols.Count; i++)
+                for (int k = i + 1; k < cols.Count; k++)
+                {
+                    Collider2D a = cols[i], b = cols[k];
+                    Rigidbody2D ra = bodies[a], rb = bodies[b];
+                    if (ra == null && rb == null || ra != null && ra == rb) continue;
+                    if (a.Overlaps(b)) now.Add((a, b));
+                }
+            foreach (var p in now.Where(p => !touching.Contains(p)).ToList())
+            {
+                bool trigger = p.Item1.isTrigger || p.Item2.isTrigger;
+                Deliver(p.Item1, p.Item2, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D");
+                Deliver(p.Item2, p.Item1, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D");
+            }
+            foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
+            {
+                if (!p.Item1 || !p.Item2 || !(p.Item1.isTrigger || p.Item2.isTrigger)) continue;
+                Deliver(p.Item1, p.Item2, "OnTriggerExit2D");
+                Deliver(p.Item2, p.Item1, "OnTriggerExit2D");
+            }
+            touching = now;
+        }
+
+        /// <summary>Sends a contact message to the collider's object and to its body's object.</summary>
+        private static void Deliver(Collider2D self, Collider2D other, string message)
+        {
+            if (!self || !other) return;
+            object arg = message == "OnCollisionEnter2D" ? (object)new Collision2D { collider = other } : other;
+            var targets = new List<GameObject> { self.gameObject };
+            Rigidbody2D rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
+            foreach (GameObject g in targets)
+                foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToArray())
+                    if (m && g) m.Send(message, arg);
+        }
+    }
+}
