@@ -4,8 +4,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The scene's Manager (EconomyManager with the seven notes, ItemManager, CraftManager), the
-/// "MainCamera" with Cursor, and the Hook the cursor hands a clicked body to.
+/// The scene's Manager (EconomyManager with the seven notes, ItemManager, CraftManager,
+/// LevelManager), the "MainCamera" with Cursor and Cam, the Joystick, and the Hook the cursor
+/// hands a clicked body to.
 /// </summary>
 public abstract class MoneyScene : SceneTest
 {
@@ -13,6 +14,9 @@ public abstract class MoneyScene : SceneTest
     protected readonly EconomyManager Economy;
     protected readonly Cursor Pointer;
     protected readonly Hook Hand;
+    protected readonly Cam View;
+    protected readonly Joystick Stick;
+    protected readonly LevelManager Level;
     protected static readonly int[] Notes = { 1, 10, 50, 100, 500, 1000, 5000 };
 
     protected MoneyScene()
@@ -36,6 +40,16 @@ public abstract class MoneyScene : SceneTest
         Hand._fg = Hand.GetComponent<FixedJoint2D>();
         Hand.enabled = false;
         Pointer._hook = Hand.gameObject;
+        Stick = Make("Joystick", typeof(CircleCollider2D), typeof(Joystick)).GetComponent<Joystick>();
+        Stick.transform.position = new Vector2(-30, -30);
+        View = camera.AddComponent<Cam>();
+        typeof(Cam).GetField("_joystick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(View, Stick);
+        Level = Manager.AddComponent<LevelManager>();
+        Level._cursor = Pointer;
+        Level._hook = Hand;
+        Level._cam = View;
+        Level._joyStick = Stick.gameObject;
+        Hand._joyStick = Stick.gameObject;
     }
 
     /// <summary>A click on the object: the full-screen button hands it to Cursor.CursorActivate.</summary>
