@@ -22,29 +22,28 @@ public class J34InternetTests : MoneyScene
         Slavik slavik = prefab.AddComponent<Slavik>();
         slavik._manager = prefab.AddComponent<ManagerMissions>();
         slavik._manager.enabled = false;
-        SpriteRenderer Part(string name)
+        SpriteRenderer[] parts = new SpriteRenderer[10];
+        for (int i = 0; i < parts.Length; i++)
         {
-            GameObject part = Make(name, typeof(SpriteRenderer));
-            part.transform.parent = prefab.transform;
-            return part.GetComponent<SpriteRenderer>();
+            parts[i] = Make("Part" + i, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            parts[i].transform.parent = prefab.transform;
         }
-        slavik._headT = Part("Head"); slavik._bodyT = Part("Body"); slavik._leftArmT = Part("LeftArm");
-        slavik._rightArmT = Part("RightArm"); slavik._leftFeetT = Part("LeftFeet"); slavik._rightFeetT = Part("RightFeet");
-        slavik._manager._hair = Part("Hair").gameObject;
-        slavik._manager._cap = Part("Cap").gameObject;
-        slavik._manager._mask = Part("Mask").gameObject;
-        slavik._baloonPoint = Part("BaloonPoint").transform;
+        slavik._headT = parts[0]; slavik._bodyT = parts[1]; slavik._leftArmT = parts[2];
+        slavik._rightArmT = parts[3]; slavik._leftFeetT = parts[4]; slavik._rightFeetT = parts[5];
+        slavik._manager._hair = parts[6].gameObject;
+        slavik._manager._cap = parts[7].gameObject;
+        slavik._manager._mask = parts[8].gameObject;
+        slavik._baloonPoint = parts[9].transform;
         CharacterClass worker = ScriptableObject.CreateInstance<CharacterClass>();
         worker._slavik = prefab;
         worker._name = "Slavik";
-        worker._bodyTexs = new[] { Blank("Head"), Blank("Body"), Blank("Arm"), Blank("Arm"), Blank("Foot"), Blank("Foot") };
+        worker._bodyTexs = System.Array.ConvertAll(parts, p => p.sprite);
         worker._pants = new Sprite[0];
         worker._cap = new Sprite[] { null };
         worker._hair = new[] { Blank("Hair") };
         worker._mask = new Sprite[] { null };
         worker._isWorking = true;
         worker._work = "Miner";
-        worker._balloonColor = "Blue";
         return worker;
     }
 
