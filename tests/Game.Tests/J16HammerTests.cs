@@ -1,0 +1,38 @@
+using UnityEngine;
+using Xunit;
+
+public class J16HammerTests : HandScene
+{
+    [Fact]
+    public void HammerTakesATechBlockOutAndWritesACarriedBlockIntoAFreeCell()
+    {
+        Ground(Land, "Dirt", 2, 0);
+        GameObject pipe = Ground(Land, "Pipe", 3, 0);
+        Land.enabled = true;
+        GameObject hammer = Body("Hammer", new Vector2(0, 5));
+        Use(hammer);
+        Assert.True(Hammer.enabled);
+        Assert.False(Cursor.enabled || hammer.activeSelf);
+
+        Click(pipe.transform.position);
+        Assert.True(pipe == null);
+        Assert.Null(Land.CheckBlock(3, 0));
+        Click(new Vector2(2.5f, 0.5f));
+        Assert.NotNull(Land.CheckBlock(2, 0));
+
+        GameObject brick = Body("Brick", new Vector2(6, 6));
+        brick.tag = "Block";
+        Click(new Vector2(6, 6));
+        Host.SetMouse(new Vector2(3.2f, 0.4f));
+        Host.Frames(20);
+        Assert.True(Vector2.Distance(new Vector2(3.5f, 0.5f), brick.transform.position) < 0.01f);
+        Click(new Vector2(3.2f, 0.4f));
+        Assert.Same(brick, Land.CheckBlock(3, 0));
+        Assert.Same(Land.transform, brick.transform.parent);
+        Assert.Null(brick.GetComponent<Rigidbody2D>());
+
+        Host.Tap(KeyCode.Escape);
+        Assert.False(Hammer.enabled);
+        Assert.True(Cursor.enabled && hammer.activeSelf);
+    }
+}
