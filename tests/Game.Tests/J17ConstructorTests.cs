@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+public class J17ConstructorTests : HandScene
+{
+    /// <summary>Picks the piece at from with a click and sets it down with a click at to.</summary>
+    private void Place(Vector2 from, Vector2 to)
+    {
+        Click(from);
+        Host.SetMouse(to);
+        Host.Frames(5);
+        Click(to);
+    }
+
+    [Fact]
+    public void WrenchModePlacesBlocksAndAWheelAndEscapeBuildsAShip()
+    {
+        Constructor.transform.position = new Vector2(10, 0);
+        Constructor._xMax = 20;
+        Constructor._yMax = 10;
+        Use(Body("Wrench", new Vector2(0, 5)));
+        GameObject first = Body("Plank", new Vector2(2, 8));
+        GameObject second = Body("Plank", new Vector2(4, 8));
+        GameObject wheel = Make("Wheel", typeof(CircleCollider2D), typeof(Rigidbody2D));
+        wheel.transform.position = new Vector2(6, 8);
+        first.tag = second.tag = "Block";
+
+        Place(new Vector2(2, 8), new Vector2(12.2f, 3.1f));
+        Place(new Vector2(4, 8), new Vector2(13.1f, 2.8f));
+        Place(new Vector2(6, 8), new Vector2(12.6f, 3.2f));
+        Assert.Equal(new Vector3(13.5f, 3.5f, 0), second.transform.position);
+        Assert.Same(Constructor.transform, wheel.transform.parent);
+
+        Host.Tap(KeyCode.Escape);
+        Ship ship = first.transform.parent.GetComponent<Ship>();
+        Assert.Equal("Ship", ship.name);
+        Assert.Same(second, ship.CheckBlock(1, 0));
+        Assert.Same(first, ship.CheckBlock(0, 0));
+        Assert.Null(first.GetComponent<Rigidbody2D>());
+        Assert.Equal(3, ship.GetComponent<Rigidbody2D>().mass);
+        Assert.Same(ship.GetComponent<Rigidbody2D>(), wheel.GetComponent<HingeJoint2D>().connectedBody);
+        Assert.True(Cursor.enabled);
+    }
+}

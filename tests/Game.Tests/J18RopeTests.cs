@@ -1,0 +1,44 @@
+using UnityEngine;
+using Xunit;
+
+public class J18RopeTests : HandScene
+{
+    [Fact]
+    public void TwoClicksTieARopeAndARopeToATrapFiresItWhenStretched()
+    {
+        GameObject coil = Body("Rope", new Vector2(0, 5));
+        Use(coil);
+        Assert.True(RopeMode.enabled);
+        GameObject cart = Body("Cart", new Vector2(2, 2));
+        GameObject crate = Body("Crate", new Vector2(6, 2));
+        Click(new Vector2(2.2f, 2));
+        Click(new Vector2(5.8f, 2));
+        DistanceJoint2D joint = cart.GetComponent<DistanceJoint2D>();
+        Assert.Same(crate.GetComponent<Rigidbody2D>(), joint.connectedBody);
+        Assert.True(joint.anchor == new Vector2(0.2f, 0) && joint.connectedAnchor == new Vector2(-0.2f, 0));
+        Assert.False(RopeMode.enabled);
+        Assert.True(Cursor.enabled);
+        Host.Frame();
+        Assert.True(coil == null);
+
+        GameObject trap = Make("Trap", typeof(BoxCollider2D), typeof(Trap));
+        trap.transform.position = new Vector2(10.5f, 0.5f);
+        Land.WriteBlock(trap);
+        GameObject door = Body("Door", new Vector2(14, 4));
+        door.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+        Lever lever = Make<Lever>("Lever");
+        lever._rbObj = door.GetComponent<Rigidbody2D>();
+        lever.gameObject.AddComponent<BoxCollider2D>();
+        lever.transform.position = new Vector2(12, 0.5f);
+        Use(Body("Rope", new Vector2(0, 5)));
+        Click(new Vector2(10.5f, 0.5f));
+        Click(new Vector2(12, 0.5f));
+        Host.Frame();
+        Assert.True(trap != null);
+        lever.transform.position = new Vector2(13, 0.5f);
+        Host.Frame();
+        Assert.True(trap == null);
+        Assert.Null(Land.CheckBlock(10, 0));
+        Assert.Equal(RigidbodyType2D.Dynamic, door.GetComponent<Rigidbody2D>().bodyType);
+    }
+}
