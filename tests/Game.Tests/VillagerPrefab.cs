@@ -155,6 +155,27 @@ public static class VillagerPrefab
         return v;
     }
 
+    /// <summary>A plain CharacterClass for the prefab: six body sprites, no pants, no cap, hair or mask.</summary>
+    public static CharacterClass Class(GameObject villager, string name = "Slavik")
+    {
+        CharacterClass c = ScriptableObject.CreateInstance<CharacterClass>();
+        c._slavik = villager;
+        c._name = name;
+        c._bodyTexs = new Sprite[6];
+        c._pants = new Sprite[0];
+        c._cap = c._hair = c._mask = new Sprite[] { null };
+        return c;
+    }
+
+    /// <summary>A villager made from its class, standing at (x, y) under "Characters".</summary>
+    public static Slavik Spawn(VillageScene v, float x, float y = 1.6f, CharacterClass c = null)
+    {
+        GameObject g = (c ?? Class(v.Villager)).CreateCharacter();
+        g.transform.position = new Vector2(x, y);
+        g.transform.parent = v.Characters;
+        return g.GetComponent<Slavik>();
+    }
+
     /// <summary>A ground block (unit box) centred at (x, y) on the ground layer.</summary>
     public static GameObject Block(string name, float x, float y)
     {
