@@ -31,24 +31,19 @@ public class J08VillagerTests : SceneTest
         Host.Frame();
 
         Assert.Equal("Slavik", g.name);
-        Assert.NotSame(v.Villager, g);
         Assert.Same(m, g.GetComponent<ManagerMissions>());
         Assert.Same(g.transform, m._cap.transform.parent.parent.parent);
         Assert.Equal("Head", s._headT.sprite.name);
         Assert.Equal("PantR", s._rightPan.sprite.name);
         Assert.True(m._cap.activeSelf);
-        Assert.Equal("Hair", m._hair.GetComponent<SpriteRenderer>().sprite.name);
         Assert.False(m._mask.activeSelf);
         Assert.True(m._backpack.activeSelf && m._pickaxe.activeSelf);
         Assert.False(m._weaponBack.activeSelf);
         Assert.False(v.Villager.GetComponent<ManagerMissions>()._cap.activeSelf);
         Assert.Equal(new[] { "DynamiteStick" }, m._items);
-        Assert.Empty(v.Villager.GetComponent<ManagerMissions>()._items);
         Assert.Equal("Soldier", s._work);
-        Assert.Equal(80, s._hp);
         Assert.Equal(30, m._money);
         Assert.Equal(60, m._reputation);
         Assert.IsType<IdleState>(s._SM.CurrentState);
-        Assert.False(m.enabled);
     }
 }

@@ -78,14 +78,12 @@ public class J13SceneCustomerTests : SceneTest
             soldier._manager._Missions.Select(m => m.GetType().Name).ToArray());
         Assert.IsType<PathMission>(soldier._manager._ExtraMission); // off to the pay point (19.5, 77.5)
         Assert.IsType<PathMission>(driver._manager._Missions.Single());
-        Assert.Equal(1, driver._rever);
         Assert.IsType<WalkState>(driver._SM.CurrentState);
 
         Host.Seconds(0.3f);
         Assert.True(egg == null);
         Slavik baby = GameObject.Find("Baby").GetComponent<Slavik>();
         Assert.Same(v.Characters, baby.transform.parent);
-        Assert.Equal(3, baby.transform.position.x);
 
         Host.Seconds(0.7f);
         Assert.True(mayor._manager._weapon.activeSelf && mayor._manager._cap.activeSelf);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,11 +31,6 @@ public static class VillagerPrefab
         g.transform.localPosition = at;
         g.SetActive(active);
         return g;
-    }
-
-    private static Rigidbody2D Bone(string name, Transform parent, Vector2 at)
-    {
-        return Child(name, parent, at).AddComponent<Rigidbody2D>();
     }
 
     /// <summary>A balloon prefab: Balloon with its five colour sprites and the rope point as first child.</summary>
@@ -78,41 +74,28 @@ public static class VillagerPrefab
         s._balloon = balloon;
         s._foods = new ItemClass[0];
 
-        Transform t = root.transform;
-        Rigidbody2D body = Bone("Body", t, Vector2.zero);
-        Rigidbody2D leftLeg = Bone("LeftLeg", t, new Vector2(-0.1f, -0.5f));
-        Rigidbody2D rightLeg = Bone("RightLeg", t, new Vector2(0.1f, -0.5f));
-        Rigidbody2D leftArm = Bone("LeftArm", t, new Vector2(-0.2f, 0.2f));
-        Rigidbody2D rightArm = Bone("RightArm", t, new Vector2(0.2f, 0.2f));
-        s.bones = new[] { body, leftLeg, rightLeg, leftArm, rightArm };
+        Rigidbody2D[] b = new[] { "Body", "LeftLeg", "RightLeg", "LeftArm", "RightArm" }
+            .Select((n, i) => Child(n, root.transform, new Vector2(i < 3 ? 0 : 0.2f, i == 0 ? 0 : i < 3 ? -0.5f : 0.2f)).AddComponent<Rigidbody2D>()).ToArray();
+        s.bones = b;
         s.forces = new float[] { 10, 10, 10, 10, 10 };
-        s._bodyT = body.GetComponent<SpriteRenderer>();
-        s._leftFeetT = leftLeg.GetComponent<SpriteRenderer>();
-        s._rightFeetT = rightLeg.GetComponent<SpriteRenderer>();
-        s._leftArmT = leftArm.GetComponent<SpriteRenderer>();
-        s._rightArmT = rightArm.GetComponent<SpriteRenderer>();
-        GameObject head = Child("Head", body.transform, new Vector2(0, 0.5f));
+        SpriteRenderer[] r = b.Select(x => x.GetComponent<SpriteRenderer>()).ToArray();
+        (s._bodyT, s._leftFeetT, s._rightFeetT, s._leftArmT, s._rightArmT) = (r[0], r[1], r[2], r[3], r[4]);
+        Transform head = Child("Head", b[0].transform, new Vector2(0, 0.5f)).transform, arm = b[4].transform;
         s._headT = head.GetComponent<SpriteRenderer>();
-        s._eyes = Child("Eyes", head.transform, Vector2.zero);
-        s._bodyPan = Child("BodyPant", body.transform, Vector2.zero).GetComponent<SpriteRenderer>();
-        s._leftPan = Child("LeftPant", leftLeg.transform, Vector2.zero).GetComponent<SpriteRenderer>();
-        s._rightPan = Child("RightPant", rightLeg.transform, Vector2.zero).GetComponent<SpriteRenderer>();
-
-        m._hair = Child("Hair", head.transform, Vector2.zero);
-        m._cap = Child("Cap", head.transform, Vector2.zero, false);
-        m._mask = Child("Mask", head.transform, Vector2.zero, false);
-        m._handItem = Child("HandItem", rightArm.transform, new Vector2(0, -0.3f), false);
-        m._weapon = Child("Weapon", rightArm.transform, new Vector2(0, -0.3f), false);
-        m._weaponBack = Child("WeaponBack", body.transform, Vector2.zero, false);
-        m._backpack = Child("Backpack", body.transform, Vector2.zero, false);
-        m._pickaxe = Child("Pickaxe", body.transform, Vector2.zero, false);
-
-        s._baloonPoint = new GameObject("BalloonPoint").transform;
-        s._baloonPoint.parent = body.transform;
-        s._baloonPoint.localPosition = new Vector2(0, 0.3f);
-        s._baloonPointFeet = new GameObject("BalloonPointFeet").transform;
-        s._baloonPointFeet.parent = leftLeg.transform;
-        s._baloonPointFeet.localPosition = new Vector2(0, -0.3f);
+        s._eyes = Child("Eyes", head, Vector2.zero);
+        s._bodyPan = Child("BodyPant", b[0].transform, Vector2.zero).GetComponent<SpriteRenderer>();
+        s._leftPan = Child("LeftPant", b[1].transform, Vector2.zero).GetComponent<SpriteRenderer>();
+        s._rightPan = Child("RightPant", b[2].transform, Vector2.zero).GetComponent<SpriteRenderer>();
+        m._hair = Child("Hair", head, Vector2.zero);
+        m._cap = Child("Cap", head, Vector2.zero, false);
+        m._mask = Child("Mask", head, Vector2.zero, false);
+        m._handItem = Child("HandItem", arm, new Vector2(0, -0.3f), false);
+        m._weapon = Child("Weapon", arm, new Vector2(0, -0.3f), false);
+        m._weaponBack = Child("WeaponBack", b[0].transform, Vector2.zero, false);
+        m._backpack = Child("Backpack", b[0].transform, Vector2.zero, false);
+        m._pickaxe = Child("Pickaxe", b[0].transform, Vector2.zero, false);
+        s._baloonPoint = Child("BalloonPoint", b[0].transform, new Vector2(0, 0.3f)).transform;
+        s._baloonPointFeet = Child("BalloonPointFeet", b[1].transform, new Vector2(0, -0.3f)).transform;
         return Host.Prefab(root);
     }
 
