@@ -325,8 +325,9 @@ namespace UnityEngine
             var cols = objects.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var bodies = cols.ToDictionary(c => c, c => c.attachedRigidbody);
+            var withBody = Enumerable.Range(0, cols.Count).Where(i => bodies[cols[i]] != null).ToList();
             for (int i = 0; i < cols.Count; i++)
-                for (int k = i + 1; k < cols.Count; k++)
+                foreach (int k in bodies[cols[i]] != null ? Enumerable.Range(i + 1, cols.Count - i - 1) : withBody.Where(k => k > i))
                 {
                     Collider2D a = cols[i], b = cols[k];
                     Rigidbody2D ra = bodies[a], rb = bodies[b];
