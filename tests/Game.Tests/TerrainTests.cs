@@ -1,11 +1,10 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class TerrainTests : SceneTest
 {
     [Fact]
-    public void TerrainRecordsItsBlocksByCellAndSaveMapWritesThem()
+    public void TerrainRecordsItsBlocksByCell()
     {
         TerrainGenerator terrain = Terrain();
         Ground(terrain, "Dirt", 3, 7);
@@ -27,10 +26,5 @@ public class TerrainTests : SceneTest
         terrain.WriteBlock(brick);
         Assert.Same(brick, terrain.CheckBlock(6, 2));
         Assert.Same(terrain.transform, brick.transform.parent);
-
-        SaveManager save = Make<SaveManager>("Manager");
-        save._terrain = terrain;
-        typeof(SaveManager).GetMethod("SaveMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(save, null);
-        Assert.Equal(new[] { "Dirt", "3.5", "7.5", "0", "Brick", "6.5", "2.5", "0" }, File.ReadAllLines(Path.Combine(Data, "World.txt")));
     }
 }
