@@ -289,8 +289,10 @@ namespace UnityEngine
                 .Where(j => j.enabled && !(j is DistanceJoint2D)).ToList();
             foreach (Rigidbody2D rb in bodies)
             {
-                if (rb.bodyType == RigidbodyType2D.Static || Carried(rb, joints)) continue;
-                rb.transform.position += (Vector3)(rb.velocity * dt);
+                if (rb.bodyType == RigidbodyType2D.Static) continue;
+                // A hinged body is carried along but still turns about its hinge.
+                if (!Carried(rb, joints)) rb.transform.position += (Vector3)(rb.velocity * dt);
+                else if (!(rb.GetComponent<HingeJoint2D>() is HingeJoint2D h && h && h.connectedBody)) continue;
                 if (!rb.freezeRotation && rb.angularVelocity != 0) rb.rotation += rb.angularVelocity * dt;
             }
             foreach (Joint2D j in joints)
