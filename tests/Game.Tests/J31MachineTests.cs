@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -113,5 +114,227 @@ public class J31MachineTests : MachineScene
         Host.Seconds(2);
         Assert.Equal(0f, tank._water.localScale.y);
         Assert.False(tank.enabled);
+    }
+
+    /// <summary>
+    /// A ship as the Constructor builds it: each block is picked up and set in its cell (the first
+    /// is the ship's origin), each wheel set on a placed block, then Escape.
+    /// </summary>
+    Ship BuildShip(GameObject[] parts, GameObject wheel, Vector2 wheelAt)
+    {
+        Constructor c = Make<Constructor>("Constructor");
+        c.transform.position = new Vector2(-20, -20);
+        c._xMax = c._yMax = 20;
+        c._terrain = terrain;
+        c._cursor = cursor;
+        c._levelManager = Make<LevelManager>("Level");
+        c.OpenConstructor(Make("Hammer"));
+        foreach (GameObject part in parts)
+        {
+            part.tag = "Block";
+            Host.SetMouse((Vector2)part.transform.position - new Vector2(0.2f, 0.2f));
+            c.Activation();
+            c.Activation();
+        }
+        Host.SetMouse(wheel.transform.position);
+        c.Activation();
+        Host.SetMouse(wheelAt);
+        c.Activation();
+        Host.Tap(KeyCode.Escape);
+        return GameObject.Find("Ship").GetComponent<Ship>();
+    }
+
+    [Fact]
+    public void LeverOnAShipTurnsItsWheelsUntilTheTankIsDry()
+    {
+        GameObject engine = Body("Engine", new Vector2(5.5f, 5.5f));
+        engine.AddComponent<Engine>();
+        GameObject lever = Body("Lever", new Vector2(5.5f, 6.5f));
+        lever.AddComponent<Lever>();
+        GameObject tank = Body("Tank", new Vector2(6.5f, 5.5f));
+        tank.AddComponent<Tank>()._water = Child(tank, "Water", Vector2.zero);
+        tank.GetComponent<Tank>()._water.localScale = new Vector2(1, 0.02f);
+        GameObject wheel = Make("Wheel", typeof(CircleCollider2D), typeof(Rigidbody2D));
+        wheel.transform.position = new Vector2(9, 9);
+        Ship ship = BuildShip(new[] { engine, lever, tank }, wheel, new Vector2(5.5f, 5.1f));
+        Rigidbody2D spin = wheel.GetComponent<Rigidbody2D>();
+        Assert.Same(spin, ship._wheelDetail[0]);
+
+        Click(lever);
+        Host.Frames(5);
+        Assert.False(spin.freezeRotation);
+        Assert.Equal(-300, spin.angularVelocity);
+        Assert.NotEqual(0f, wheel.transform.eulerAngles.z);
+        Host.Seconds(0.4f);
+        float turned = wheel.transform.eulerAngles.z;
+        Host.Frames(5);
+        Assert.True(spin.freezeRotation);
+        Assert.False(engine.GetComponent<Engine>().enabled);
+        Assert.Equal(turned, wheel.transform.eulerAngles.z);
+    }
+
+    [Fact]
+    public void EngineSawsTheBlockAtItsPointAndDrivesTheConveyorChainBothWays()
+    {
+        BlockClass dirt = Kind("Dirt", 50);
+        blocks._block = new[] { dirt };
+        GameObject sawLever = Tech("Lever", -1, 0, 90, typeof(Lever));
+        Tech("Engine", 0, 0, 0, typeof(Engine));
+        Tank(0, -1, 0.5f);
+        SawBlock saw = Tech("SawBlock", 1, 0, 0, typeof(AudioSource), typeof(SawBlock)).GetComponent<SawBlock>();
+        saw._point = Child(saw.gameObject, "Point", new Vector2(1, 0));
+        saw._canBreak = new[] { dirt };
+        saw._canRepair = new BlockClass[0];
+        Ground(terrain, "Dirt", 2, 0);
+        GameObject beltLever = Tech("Lever", 9, 0, 90, typeof(Lever));
+        Tech("Engine", 10, 0, 0, typeof(Engine));
+        Tank tank = Tank(10, -1, 0.03f);
+        SurfaceEffector2D[] belts = new SurfaceEffector2D[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject belt = Tech("Conveyor", 10 + i, 1, 0, typeof(SurfaceEffector2D), typeof(Conveyor));
+            belts[i] = belt.GetComponent<Conveyor>().se = belt.GetComponent<SurfaceEffector2D>();
+            belts[i].speed = 2;
+            belts[i].enabled = false;
+        }
+        terrain.enabled = true;
+        Host.Frame();
+
+        Click(sawLever);
+        Assert.Null(terrain.CheckBlock(2, 0));
+        Click(beltLever);
+        Assert.All(belts, b => Assert.True(b.enabled && b.speed == -2));
+        Click(beltLever);
+        Assert.All(belts, b => Assert.False(b.enabled));
+        Click(beltLever);
+        Assert.All(belts, b => Assert.True(b.enabled && b.speed == 2));
+        Host.Seconds(1);
+        Assert.False(tank.enabled);
+        Assert.All(belts, b => Assert.False(b.enabled));
+    }
+
+    [Fact]
+    public void DropperFiresChestItemsPastItsPipesOrSpraysAPotOntoABarMaker()
+    {
+        GameObject.Find("Manager").GetComponent<ItemManager>()._item.Add(Host.Prefab(Body("Coal", Vector2.zero)));
+        GameObject chestLever = Tech("Lever", -1, 0, 90, typeof(Lever));
+        Tech("Dropper", 0, 0, 0, typeof(AudioSource), typeof(Dropper));
+        Chest chest = Tech("Chest", 0, 1, 0, typeof(Chest)).GetComponent<Chest>();
+        chest._currentItem = "Coal";
+        chest._sum = 1;
+        Tech("Pipe", 0, -1, 90);
+        Tech("Pipe", 0, -2, 0);
+        GameObject potLever = Tech("Lever", 4, 0, 90, typeof(Lever));
+        Dropper sprayer = Tech("Dropper", 5, 0, 0, typeof(AudioSource), typeof(Dropper)).GetComponent<Dropper>();
+        sprayer._layerDevice = 1 << 8;
+        sprayer._par = Host.Prefab(Make("Paint", typeof(ParticleSystem)));
+        Pot pot = Body("Pot", new Vector2(5.5f, 1.5f)).AddComponent<Pot>();
+        pot._mode = 2;
+        pot._index = 7;
+        pot._water = Child(pot.gameObject, "Water", Vector2.zero);
+        pot._sp = pot._water.GetComponent<SpriteRenderer>();
+        pot._sp.color = new Color(1, 0, 0, 1);
+        GameObject barMaker = Make("BarMaker", typeof(BoxCollider2D), typeof(BarMaker));
+        barMaker.layer = 8;
+        barMaker.transform.position = new Vector2(5.5f, -2.5f);
+        BarMaker bar = barMaker.GetComponent<BarMaker>();
+        bar._sp = Child(barMaker, "Liquid", Vector2.zero).GetComponent<SpriteRenderer>();
+        bar._sp.enabled = false;
+        terrain.enabled = true;
+        Host.Frame();
+
+        Click(chestLever);
+        GameObject coal = GameObject.Find("Coal");
+        Assert.True(coal.transform.position == new Vector3(0.5f, -2.5f, 0));
+        Assert.True(coal.GetComponent<Rigidbody2D>().velocity == new Vector2(0, -230 * 2 * Time.fixedDeltaTime));
+        Assert.Equal(0f, terrain.CheckBlock(0, -1).transform.eulerAngles.z);
+        Assert.Equal(0, chest._sum);
+        Click(chestLever);
+        Assert.Single(GameObject.Find("Manager").transform.Cast<Transform>());
+
+        Click(potLever);
+        Assert.True(bar._sp.enabled);
+        Assert.Equal(new Color(1, 0, 0, 1), bar._sp.color);
+        Assert.Equal(7, bar._index);
+        Assert.Equal(0.8f, pot._water.localScale.y);
+    }
+
+    [Fact]
+    public void FanPushesTheBodyBeforeItUntilThePowerBankRunsDry()
+    {
+        GameObject lever = Tech("Lever", -1, 0, 90, typeof(Lever));
+        Fan fan = Tech("Fan", 0, 0, 0, typeof(Fan)).GetComponent<Fan>();
+        fan.enabled = false;
+        fan._wing = Child(fan.gameObject, "Wing", Vector2.zero);
+        PowerBank bank = Tech("PowerBank", 1, 0, 0, typeof(PowerBank)).GetComponent<PowerBank>();
+        bank._power = 50;
+        Rigidbody2D box = Body("Box", new Vector2(0.5f, 1.5f)).GetComponent<Rigidbody2D>();
+        terrain.enabled = true;
+        Host.Frame();
+
+        Click(lever);
+        Assert.Equal(25, bank._power);
+        Host.Frames(3);
+        Assert.True(box.velocity.y > 0 && box.position.y > 1.5f);
+        Host.Seconds(1);
+        Assert.Equal(0, bank._power);
+        Assert.True(fan.enabled);
+        Host.Seconds(1);
+        Assert.False(fan.enabled);
+    }
+
+    [Fact]
+    public void HopperTurnedTo90FillsChestAndNuclearBlockAndTopsUpATankFromATippedBarrel()
+    {
+        foreach (int x in new[] { 0, 3, 6, 9 }) Tech("Hopper", x, 0, x == 9 ? 0 : 90, typeof(Hopper)).GetComponent<BoxCollider2D>().isTrigger = true;
+        Chest chest = Tech("Chest", 0, -1, 0, typeof(Chest)).GetComponent<Chest>();
+        Tech("NuclearBlock", 3, -1, 0, typeof(Nuclear));
+        Tank tank = Tank(6, -1, 0.5f);
+        Chest upright = Tech("Chest", 9, -1, 0, typeof(Chest)).GetComponent<Chest>();
+        GameObject[] items = { Body("Coal", new Vector2(0.5f, 2)), Body("Uran", new Vector2(3.5f, 2)), Body("Coal", new Vector2(3.5f, 4)), Body("Coal", new Vector2(9.5f, 2)) };
+        foreach (GameObject item in items)
+        {
+            item.tag = "Item";
+            item.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -10);
+        }
+        GameObject barrel = Body("Barrel", new Vector2(6.5f, 2));
+        barrel.transform.eulerAngles = new Vector3(0, 0, 180);
+        Barrel pour = barrel.AddComponent<Barrel>();
+        pour.enabled = false;
+        pour._container = 3;
+        pour._layerHopper = 1 << 3;
+        pour._particklesFuel = Child(barrel, "Fuel", Vector2.zero, false).gameObject.AddComponent<ParticleSystem>();
+        Hook hook = Make<Hook>("Hook");
+        hook.rb = hook.gameObject.AddComponent<Rigidbody2D>();
+        hook._fg = hook.gameObject.AddComponent<FixedJoint2D>();
+        cursor._hook = hook.gameObject;
+        terrain.enabled = true;
+        Click(barrel);
+        Host.Tap(KeyCode.F);
+        Host.Seconds(0.5f);
+
+        Assert.Equal(new[] { true, true, false, false }, items.Select(i => i == null));
+        Assert.Equal((1, "Coal"), (chest._sum, chest._currentItem));
+        Assert.Equal(0, upright._sum);
+        Assert.Equal(0.53f, tank._water.localScale.y);
+        Assert.Equal(0, pour._container);
+        Assert.False(pour.enabled);
+    }
+
+    [Fact]
+    public void LeverTurnedUpDrivesTheCrusherAboveIt()
+    {
+        GameObject lever = Tech("Lever", 0, 0, 180, typeof(Lever));
+        Crusher crusher = Tech("Crusher", 0, 1, 0, typeof(CircleCollider2D), typeof(Crusher)).GetComponent<Crusher>();
+        crusher._cc = crusher.GetComponent<CircleCollider2D>();
+        GameObject apple = Body("Apple", new Vector2(0.5f, 1.5f));
+        terrain.enabled = true;
+        Host.Frame();
+
+        Click(lever);
+        Host.Frames(10);
+        Assert.Same(crusher.transform, apple.transform.parent);
+        Assert.Null(apple.GetComponent<Rigidbody2D>());
+        Assert.Equal(0.95f, apple.transform.localScale.x);
     }
 }
