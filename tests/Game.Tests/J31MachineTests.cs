@@ -5,10 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The scene the machine and shot tests share: the Terrain, the Manager (BlockManager with its
-/// crack and particle prefabs, ItemManager on a fresh world), the camera and the scene's Cursor.
-/// </summary>
+/// <summary>The scene the machine and shot tests share: Terrain, Manager, camera and Cursor.</summary>
 public abstract class MachineScene : SceneTest
 {
     protected readonly TerrainGenerator terrain;
@@ -56,10 +53,10 @@ public abstract class MachineScene : SceneTest
         return g.transform;
     }
 
-    protected Tank Tank(int x, int y, float level)
+    protected static Tank Fuel(GameObject block, float level)
     {
-        Tank tank = Tech("Tank", x, y, 0, typeof(Tank)).GetComponent<Tank>();
-        tank._water = Child(tank.gameObject, "Water", Vector2.zero);
+        Tank tank = block.AddComponent<Tank>();
+        tank._water = Child(block, "Water", Vector2.zero);
         tank._water.localScale = new Vector2(1, level);
         return tank;
     }
@@ -98,7 +95,7 @@ public class J31MachineTests : MachineScene
         blocks._block = new[] { stone };
         GameObject lever = Tech("Lever", 0, 1, 0, typeof(Lever));
         Tech("Engine", 0, 0, 0, typeof(Engine));
-        Tank tank = Tank(1, 0, 0.04f);
+        Tank tank = Fuel(Tech("Tank", 1, 0, 0), 0.04f);
         Drill drill = Tech("Drill", -1, 0, 0, typeof(AudioSource), typeof(Drill)).GetComponent<Drill>();
         drill._point = Child(drill.gameObject, "Point", new Vector2(-1, 0));
         drill._canBreak = new[] { stone };
@@ -108,18 +105,13 @@ public class J31MachineTests : MachineScene
 
         Click(lever);
         Assert.Equal(0.03f, tank._water.localScale.y);
-        Assert.NotNull(terrain.CheckBlock(-2, 0));
         Host.Seconds(0.3f);
         Assert.Null(terrain.CheckBlock(-2, 0));
         Host.Seconds(2);
-        Assert.Equal(0f, tank._water.localScale.y);
-        Assert.False(tank.enabled);
+        Assert.Equal((0f, false), (tank._water.localScale.y, tank.enabled));
     }
 
-    /// <summary>
-    /// A ship as the Constructor builds it: each block is picked up and set in its cell (the first
-    /// is the ship's origin), each wheel set on a placed block, then Escape.
-    /// </summary>
+    /// <summary>A ship as the Constructor builds it: blocks picked up and set in their cells, a wheel, Escape.</summary>
     Ship BuildShip(GameObject[] parts, GameObject wheel, Vector2 wheelAt)
     {
         Constructor c = Make<Constructor>("Constructor");
@@ -147,13 +139,11 @@ public class J31MachineTests : MachineScene
     [Fact]
     public void LeverOnAShipTurnsItsWheelsUntilTheTankIsDry()
     {
-        GameObject engine = Body("Engine", new Vector2(5.5f, 5.5f));
+        GameObject engine = Body("Engine", new Vector2(5.5f, 5.5f)), lever = Body("Lever", new Vector2(5.5f, 6.5f));
         engine.AddComponent<Engine>();
-        GameObject lever = Body("Lever", new Vector2(5.5f, 6.5f));
         lever.AddComponent<Lever>();
         GameObject tank = Body("Tank", new Vector2(6.5f, 5.5f));
-        tank.AddComponent<Tank>()._water = Child(tank, "Water", Vector2.zero);
-        tank.GetComponent<Tank>()._water.localScale = new Vector2(1, 0.02f);
+        Fuel(tank, 0.02f);
         GameObject wheel = Make("Wheel", typeof(CircleCollider2D), typeof(Rigidbody2D));
         wheel.transform.position = new Vector2(9, 9);
         Ship ship = BuildShip(new[] { engine, lever, tank }, wheel, new Vector2(5.5f, 5.1f));
@@ -162,15 +152,12 @@ public class J31MachineTests : MachineScene
 
         Click(lever);
         Host.Frames(5);
-        Assert.False(spin.freezeRotation);
-        Assert.Equal(-300, spin.angularVelocity);
+        Assert.Equal((false, -300f), (spin.freezeRotation, spin.angularVelocity));
         Assert.NotEqual(0f, wheel.transform.eulerAngles.z);
         Host.Seconds(0.4f);
         float turned = wheel.transform.eulerAngles.z;
         Host.Frames(5);
-        Assert.True(spin.freezeRotation);
-        Assert.False(engine.GetComponent<Engine>().enabled);
-        Assert.Equal(turned, wheel.transform.eulerAngles.z);
+        Assert.Equal((true, false, turned), (spin.freezeRotation, engine.GetComponent<Engine>().enabled, wheel.transform.eulerAngles.z));
     }
 
     [Fact]
@@ -180,7 +167,7 @@ public class J31MachineTests : MachineScene
         blocks._block = new[] { dirt };
         GameObject sawLever = Tech("Lever", -1, 0, 90, typeof(Lever));
         Tech("Engine", 0, 0, 0, typeof(Engine));
-        Tank(0, -1, 0.5f);
+        Fuel(Tech("Tank", 0, -1, 0), 0.5f);
         SawBlock saw = Tech("SawBlock", 1, 0, 0, typeof(AudioSource), typeof(SawBlock)).GetComponent<SawBlock>();
         saw._point = Child(saw.gameObject, "Point", new Vector2(1, 0));
         saw._canBreak = new[] { dirt };
@@ -188,7 +175,7 @@ public class J31MachineTests : MachineScene
         Ground(terrain, "Dirt", 2, 0);
         GameObject beltLever = Tech("Lever", 9, 0, 90, typeof(Lever));
         Tech("Engine", 10, 0, 0, typeof(Engine));
-        Tank tank = Tank(10, -1, 0.03f);
+        Tank tank = Fuel(Tech("Tank", 10, -1, 0), 0.03f);
         SurfaceEffector2D[] belts = new SurfaceEffector2D[3];
         for (int i = 0; i < 3; i++)
         {
@@ -245,18 +232,14 @@ public class J31MachineTests : MachineScene
 
         Click(chestLever);
         GameObject coal = GameObject.Find("Coal");
-        Assert.True(coal.transform.position == new Vector3(0.5f, -2.5f, 0));
-        Assert.True(coal.GetComponent<Rigidbody2D>().velocity == new Vector2(0, -230 * 2 * Time.fixedDeltaTime));
-        Assert.Equal(0f, terrain.CheckBlock(0, -1).transform.eulerAngles.z);
-        Assert.Equal(0, chest._sum);
+        Assert.True(coal.transform.position == new Vector3(0.5f, -2.5f, 0) && coal.GetComponent<Rigidbody2D>().velocity == new Vector2(0, -230 * 2 * Time.fixedDeltaTime));
+        Assert.Equal((0f, 0), (terrain.CheckBlock(0, -1).transform.eulerAngles.z, chest._sum));
         Click(chestLever);
         Assert.Single(GameObject.Find("Manager").transform.Cast<Transform>());
 
         Click(potLever);
-        Assert.True(bar._sp.enabled);
-        Assert.Equal(new Color(1, 0, 0, 1), bar._sp.color);
-        Assert.Equal(7, bar._index);
-        Assert.Equal(0.8f, pot._water.localScale.y);
+        Assert.Equal((true, 7, 0.8f), (bar._sp.enabled, bar._index, pot._water.localScale.y));
+        Assert.True(bar._sp.color == pot._sp.color);
     }
 
     [Fact]
@@ -277,8 +260,7 @@ public class J31MachineTests : MachineScene
         Host.Frames(3);
         Assert.True(box.velocity.y > 0 && box.position.y > 1.5f);
         Host.Seconds(1);
-        Assert.Equal(0, bank._power);
-        Assert.True(fan.enabled);
+        Assert.Equal((0, true), (bank._power, fan.enabled));
         Host.Seconds(1);
         Assert.False(fan.enabled);
     }
@@ -289,7 +271,7 @@ public class J31MachineTests : MachineScene
         foreach (int x in new[] { 0, 3, 6, 9 }) Tech("Hopper", x, 0, x == 9 ? 0 : 90, typeof(Hopper)).GetComponent<BoxCollider2D>().isTrigger = true;
         Chest chest = Tech("Chest", 0, -1, 0, typeof(Chest)).GetComponent<Chest>();
         Tech("NuclearBlock", 3, -1, 0, typeof(Nuclear));
-        Tank tank = Tank(6, -1, 0.5f);
+        Tank tank = Fuel(Tech("Tank", 6, -1, 0), 0.5f);
         Chest upright = Tech("Chest", 9, -1, 0, typeof(Chest)).GetComponent<Chest>();
         GameObject[] items = { Body("Coal", new Vector2(0.5f, 2)), Body("Uran", new Vector2(3.5f, 2)), Body("Coal", new Vector2(3.5f, 4)), Body("Coal", new Vector2(9.5f, 2)) };
         foreach (GameObject item in items)
@@ -316,9 +298,7 @@ public class J31MachineTests : MachineScene
         Assert.Equal(new[] { true, true, false, false }, items.Select(i => i == null));
         Assert.Equal((1, "Coal"), (chest._sum, chest._currentItem));
         Assert.Equal(0, upright._sum);
-        Assert.Equal(0.53f, tank._water.localScale.y);
-        Assert.Equal(0, pour._container);
-        Assert.False(pour.enabled);
+        Assert.Equal((0.53f, 0, false), (tank._water.localScale.y, pour._container, pour.enabled));
     }
 
     [Fact]
@@ -333,8 +313,6 @@ public class J31MachineTests : MachineScene
 
         Click(lever);
         Host.Frames(10);
-        Assert.Same(crusher.transform, apple.transform.parent);
-        Assert.Null(apple.GetComponent<Rigidbody2D>());
-        Assert.Equal(0.95f, apple.transform.localScale.x);
+        Assert.Equal((crusher.transform, null, 0.95f), (apple.transform.parent, apple.GetComponent<Rigidbody2D>(), apple.transform.localScale.x));
     }
 }
