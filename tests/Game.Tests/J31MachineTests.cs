@@ -61,6 +61,13 @@ public abstract class MachineScene : SceneTest
         return tank;
     }
 
+    /// <summary>As WorldGenerator does once every block is placed: the terrain records them and sets up its tech blocks.</summary>
+    protected void StartTerrain()
+    {
+        terrain.enabled = true;
+        Host.Frame();
+    }
+
     /// <summary>A click that the scene's full-screen button hands to Cursor.CursorActivate.</summary>
     protected void Click(GameObject at)
     {
@@ -100,8 +107,7 @@ public class J31MachineTests : MachineScene
         drill._point = Child(drill.gameObject, "Point", new Vector2(-1, 0));
         drill._canBreak = new[] { stone };
         Ground(terrain, "Stone", -2, 0);
-        terrain.enabled = true;
-        Host.Frame();
+        StartTerrain();
 
         Click(lever);
         Assert.Equal(0.03f, tank._water.localScale.y);
@@ -184,8 +190,7 @@ public class J31MachineTests : MachineScene
             belts[i].speed = 2;
             belts[i].enabled = false;
         }
-        terrain.enabled = true;
-        Host.Frame();
+        StartTerrain();
 
         Click(sawLever);
         Assert.Null(terrain.CheckBlock(2, 0));
@@ -221,14 +226,11 @@ public class J31MachineTests : MachineScene
         pot._water = Child(pot.gameObject, "Water", Vector2.zero);
         pot._sp = pot._water.GetComponent<SpriteRenderer>();
         pot._sp.color = new Color(1, 0, 0, 1);
-        GameObject barMaker = Make("BarMaker", typeof(BoxCollider2D), typeof(BarMaker));
-        barMaker.layer = 8;
-        barMaker.transform.position = new Vector2(5.5f, -2.5f);
-        BarMaker bar = barMaker.GetComponent<BarMaker>();
-        bar._sp = Child(barMaker, "Liquid", Vector2.zero).GetComponent<SpriteRenderer>();
+        BarMaker bar = Tech("BarMaker", 5, -3, 0, typeof(BarMaker)).GetComponent<BarMaker>();
+        bar.gameObject.layer = 8;
+        bar._sp = Child(bar.gameObject, "Liquid", Vector2.zero).GetComponent<SpriteRenderer>();
         bar._sp.enabled = false;
-        terrain.enabled = true;
-        Host.Frame();
+        StartTerrain();
 
         Click(chestLever);
         GameObject coal = GameObject.Find("Coal");
@@ -252,8 +254,7 @@ public class J31MachineTests : MachineScene
         PowerBank bank = Tech("PowerBank", 1, 0, 0, typeof(PowerBank)).GetComponent<PowerBank>();
         bank._power = 50;
         Rigidbody2D box = Body("Box", new Vector2(0.5f, 1.5f)).GetComponent<Rigidbody2D>();
-        terrain.enabled = true;
-        Host.Frame();
+        StartTerrain();
 
         Click(lever);
         Assert.Equal(25, bank._power);
@@ -274,11 +275,7 @@ public class J31MachineTests : MachineScene
         Tank tank = Fuel(Tech("Tank", 6, -1, 0), 0.5f);
         Chest upright = Tech("Chest", 9, -1, 0, typeof(Chest)).GetComponent<Chest>();
         GameObject[] items = { Body("Coal", new Vector2(0.5f, 2)), Body("Uran", new Vector2(3.5f, 2)), Body("Coal", new Vector2(3.5f, 4)), Body("Coal", new Vector2(9.5f, 2)) };
-        foreach (GameObject item in items)
-        {
-            item.tag = "Item";
-            item.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -10);
-        }
+        foreach (GameObject item in items) (item.tag, item.GetComponent<Rigidbody2D>().velocity) = ("Item", new Vector2(0, -10));
         GameObject barrel = Body("Barrel", new Vector2(6.5f, 2));
         barrel.transform.eulerAngles = new Vector3(0, 0, 180);
         Barrel pour = barrel.AddComponent<Barrel>();
@@ -308,8 +305,7 @@ public class J31MachineTests : MachineScene
         Crusher crusher = Tech("Crusher", 0, 1, 0, typeof(CircleCollider2D), typeof(Crusher)).GetComponent<Crusher>();
         crusher._cc = crusher.GetComponent<CircleCollider2D>();
         GameObject apple = Body("Apple", new Vector2(0.5f, 1.5f));
-        terrain.enabled = true;
-        Host.Frame();
+        StartTerrain();
 
         Click(lever);
         Host.Frames(10);

@@ -126,9 +126,7 @@ public class J32ShotTests : MachineScene
             swords[i] = sword.AddComponent<Hot>();
             swords[i]._rb = sword.GetComponent<Rigidbody2D>();
             swords[i]._rb.velocity = new Vector2(i == 0 ? 20 : 10, 0);
-            swords[i]._isSword = true;
             swords[i]._index = 40;
-            swords[i]._timeFreez = 100;
             swords[i]._hotLight = Child(sword, "Light", Vector2.zero).gameObject;
         }
         Slavik hit = Villager(new Vector2(3, 0)), missed = Villager(new Vector2(3, 5));
@@ -146,8 +144,7 @@ public class J32ShotTests : MachineScene
         Trap untied = Tech("Trap", 5, 0, 0, typeof(Trap)).GetComponent<Trap>();
         tied.GetComponent<BoxCollider2D>().isTrigger = untied.GetComponent<BoxCollider2D>().isTrigger = true;
         GameObject lever = Tech("Lever", 0, 3, 0, typeof(Lever));
-        terrain.enabled = true;
-        Host.Frame();
+        StartTerrain();
         tied.Settings(lever);
 
         Body("Pig", new Vector2(0.5f, 0.5f));
