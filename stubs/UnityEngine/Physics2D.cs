@@ -176,8 +176,9 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
+        // The incoming object: the one with the collider's Rigidbody2D if it has one, as in Unity.
+        public GameObject gameObject => rigidbody ? rigidbody.gameObject : collider.gameObject;
+        public Transform transform => gameObject.transform;
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
