@@ -25,7 +25,7 @@ public class SaplingOak : MonoBehaviour
     {
         // Root appears after 10 seconds; the sapling lingers 2 more before removal.
         yield return new WaitForSeconds(10);
-        Instantiate(_root).name = _root.name;
+        Instantiate(_root, transform.position, Quaternion.identity).name = _root.name;
         yield return new WaitForSeconds(2);
         Destroy(gameObject);
     }

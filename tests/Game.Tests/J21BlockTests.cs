@@ -77,6 +77,27 @@ public abstract class BlockSceneTest : SceneTest
         return s;
     }
 
+    protected static GardenClass Garden(string name, int mode, params string[] sprites)
+    {
+        GardenClass g = ScriptableObject.CreateInstance<GardenClass>();
+        g._name = name;
+        g._mode = mode;
+        g._tex = sprites.Select(Blank).ToArray();
+        g._dirt = Blank("Dirt");
+        return g;
+    }
+
+    /// <summary>Opens a planting Bundle above the ground block, as the hand does.</summary>
+    protected static void Plant(GameObject ground, GardenClass garden)
+    {
+        Bundle bundle = Make<Bundle>("Bundle");
+        bundle.transform.position = ground.transform.position + Vector3.up * 1.5f;
+        bundle._layerGround = 1 << 3;
+        bundle._par = Host.Prefab(Make("Puff"));
+        bundle.Settings(0, 1, garden);
+        bundle.Open();
+    }
+
     protected static float Hp(GameObject block)
     {
         return block.GetComponent<Destroyer>()._hp;
