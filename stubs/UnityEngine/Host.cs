@@ -94,7 +94,7 @@ namespace UnityEngine
                     .OrderBy(c => c.transform.position.z).FirstOrDefault();
                 if (top != null)
                     foreach (MonoBehaviour m in top.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                        if (m.enabled) m.Send("OnMouseDown");
+                        m.Send("OnMouseDown"); // as in Unity, disabling a script stops only Start, Update and the like
             }
             foreach (MonoBehaviour m in Behaviours())
                 if (!m.destroyed && m.enabled && m.started && m.gameObject.activeInHierarchy) m.Send("Update");
