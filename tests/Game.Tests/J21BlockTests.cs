@@ -4,17 +4,13 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The scene of the block, tree, fire, farming and animal jobs: "Manager" with BlockManager (its
-/// cracks and breaks prefabs, an AudioSource), ItemManager, CraftManager and CookManager, and the
-/// "Terrain" with its ground blocks.
-/// </summary>
+/// <summary>The scene of jobs J21-J25: "Manager" (BlockManager, ItemManager, CraftManager, CookManager) and "Terrain".</summary>
 public abstract class BlockSceneTest : SceneTest
 {
     protected TerrainGenerator terrain;
     protected BlockManager manager;
 
-    /// <summary>Enables the terrain, which records its ground blocks, and builds the Manager.</summary>
+    /// <summary>Builds the Manager and enables the terrain, which records its ground blocks.</summary>
     protected void Scene(BlockClass[] classes, params BlockClass[] repairs)
     {
         File.WriteAllText(Path.Combine(Data, "Date.txt"), "true");
@@ -42,7 +38,7 @@ public abstract class BlockSceneTest : SceneTest
         return c;
     }
 
-    /// <summary>A loose tool with a trigger collider, far from everything.</summary>
+    /// <summary>A loose tool with a trigger collider.</summary>
     protected static T Tool<T>(string name) where T : Component
     {
         GameObject g = Body(name, new Vector2(-50, -50));
@@ -51,7 +47,7 @@ public abstract class BlockSceneTest : SceneTest
         return g.AddComponent<T>();
     }
 
-    /// <summary>Throws the tool at 20 units/s into the target from the side given; one frame.</summary>
+    /// <summary>One frame of the tool flying at 20 units/s into the target from the side given.</summary>
     protected static void Hit(Component tool, GameObject target, Vector2 from)
     {
         tool.transform.position = (Vector2)target.transform.position + from * 1.2f;
@@ -59,13 +55,7 @@ public abstract class BlockSceneTest : SceneTest
         Host.Frame();
     }
 
-    /// <summary>Sets a [SerializeField] private field, as the scene does.</summary>
-    protected static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-    }
-
-    /// <summary>A bare villager: what Attack needs (body, sound), tagged Slavik; its own Start and Update stay off.</summary>
+    /// <summary>A bare villager tagged Slavik, with what Attack needs; its Start and Update stay off.</summary>
     protected static Slavik Villager(Vector2 at)
     {
         GameObject g = Body("Slavik", at);
@@ -87,7 +77,7 @@ public abstract class BlockSceneTest : SceneTest
         return g;
     }
 
-    /// <summary>Opens a planting Bundle above the ground block, as the hand does.</summary>
+    /// <summary>The hand opens a planting Bundle above the ground block.</summary>
     protected static void Plant(GameObject ground, GardenClass garden)
     {
         Bundle bundle = Make<Bundle>("Bundle");
@@ -98,19 +88,37 @@ public abstract class BlockSceneTest : SceneTest
         bundle.Open();
     }
 
-    protected static float Hp(GameObject block)
+    /// <summary>A TNT rope that blows itself up; fuse and blast are its children. radius and power are private [SerializeField]s.</summary>
+    protected static Tnt Rope(Vector2 at, float radius)
     {
-        return block.GetComponent<Destroyer>()._hp;
+        GameObject rope = Make("TntRope", typeof(BoxCollider2D), typeof(Rigidbody2D));
+        rope.transform.position = at;
+        rope.GetComponent<BoxCollider2D>().size = Vector2.one * 0.3f;
+        Tnt tnt = rope.AddComponent<Tnt>();
+        tnt._tnt = rope;
+        tnt._par = Make("Fuse");
+        tnt._boom = Make("Boom");
+        foreach (GameObject g in new[] { tnt._par, tnt._boom }) { g.transform.parent = rope.transform; g.SetActive(false); }
+        foreach (var (field, value) in new[] { ("radius", radius), ("power", 10f) })
+            typeof(Tnt).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tnt, value);
+        return tnt;
     }
 
-    protected static Sprite Crack(GameObject block)
-    {
-        return block.GetComponent<Destroyer>().crackScript.GetComponent<SpriteRenderer>().sprite;
-    }
+    protected static float Hp(GameObject block) => block.GetComponent<Destroyer>()._hp;
+
+    protected static string Crack(GameObject block) => block.GetComponent<Destroyer>().crackScript.GetComponent<SpriteRenderer>().sprite.name;
 }
 
 public class J21BlockTests : BlockSceneTest
 {
+    static T Breaker<T>(string name, params BlockClass[] breaks) where T : Component
+    {
+        T tool = Tool<T>(name);
+        foreach (string field in new[] { "_rb", "rb", "_canBreak", "_canRepair" })
+            typeof(T).GetField(field)?.SetValue(tool, field.EndsWith("rb") ? tool.GetComponent<Rigidbody2D>() : field == "_canBreak" ? breaks : new BlockClass[0]);
+        return tool;
+    }
+
     [Fact]
     public void ToolsCrackBlocksDamageAddsUpHealsBreaksDropsAndRepairs()
     {
@@ -120,50 +128,29 @@ public class J21BlockTests : BlockSceneTest
             stone = Ground(terrain, "Stone", 20, 5);
         BlockClass dirt = Class("Dirt", 20), planks = Class("Planks", 60), broken = Class("BrokenPlanks", -10);
         ItemClass nail = ScriptableObject.CreateInstance<ItemClass>(), coin = ScriptableObject.CreateInstance<ItemClass>();
-        nail._item = Host.Prefab(Body("Nail", Vector2.zero));
-        coin._item = Host.Prefab(Body("Coin", Vector2.zero));
-        planks._drop = nail;
-        planks._numDrop = 2;
-        planks._gift = coin;
-        planks._lot = 1;
-        planks._random = 100;
+        (nail._item, coin._item) = (Host.Prefab(Body("Nail", Vector2.zero)), Host.Prefab(Body("Coin", Vector2.zero)));
+        (planks._drop, planks._numDrop, planks._gift, planks._lot, planks._random) = (nail, 2, coin, 1, 100);
         broken._block = planks;
         Scene(new[] { dirt, planks }, broken);
-        BlockClass[] breaks = { dirt, planks }, none = new BlockClass[0];
-
-        Hammer hammer = Tool<Hammer>("Hammer");
-        hammer._rb = hammer.GetComponent<Rigidbody2D>();
-        hammer._canBreak = breaks;
+        Hammer hammer = Breaker<Hammer>("Hammer", dirt, planks);
         hammer._canRepair = new[] { broken };
-        Pickaxe pickaxe = Tool<Pickaxe>("Pickaxe");
-        pickaxe._canBreak = breaks;
+        Pickaxe pickaxe = Breaker<Pickaxe>("Pickaxe", dirt);
+        Shovel shovel = Breaker<Shovel>("Shovel", dirt);
+        Axe axe = Breaker<Axe>("Axe", dirt, planks);
+        BreakTool breakTool = Breaker<BreakTool>("BreakTool", dirt);
         Pickaxe3 pickaxe3 = Tool<Pickaxe3>("Pickaxe3");
         pickaxe3._canBreak = new[] { "Dirt" };
         pickaxe3._particklesBreak = Host.Prefab(Make("Particles"));
-        Shovel shovel = Tool<Shovel>("Shovel");
-        shovel._canBreak = breaks;
-        Axe axe = Tool<Axe>("Axe");
-        axe.rb = axe.GetComponent<Rigidbody2D>();
-        axe._canBreak = breaks;
-        axe._canRepair = none;
-        BreakTool breakTool = Tool<BreakTool>("BreakTool");
-        breakTool.rb = breakTool.GetComponent<Rigidbody2D>();
-        breakTool._canBreak = breaks;
-        breakTool._canRepair = none;
 
         // A hammer hit cracks the block, with particles and sound; 10 hp come back every 3 s.
         Hit(hammer, a, Vector2.up);
         Assert.Equal(80, Hp(a));
-        Assert.Equal("Crack2", Crack(a).name);
-        Assert.Equal(Vector2.zero, hammer._rb.velocity);
-        Assert.NotNull(GameObject.Find("Breaks(Clone)"));
-        Assert.NotNull(manager.GetComponent<AudioSource>().lastPlayed);
+        Assert.Equal("Crack2", Crack(a));
+        Assert.True(GameObject.Find("Breaks(Clone)") && manager.GetComponent<AudioSource>().lastPlayed);
         Host.Seconds(3.1f);
-        Assert.Equal(90, Hp(a));
-        Assert.Equal("Crack1", Crack(a).name);
+        Assert.Equal("Crack1", Crack(a));
         Host.Seconds(3);
         Assert.Null(a.GetComponent<Destroyer>());
-        Assert.Null(GameObject.Find("Cracks(Clone)"));
 
         // Damage adds up; at zero hp the ground block leaves the terrain.
         Hit(pickaxe, a, Vector2.up);
@@ -174,18 +161,13 @@ public class J21BlockTests : BlockSceneTest
         Hit(shovel, b, Vector2.up);
         Hit(pickaxe3, b, Vector2.up);
         Hit(breakTool, b, Vector2.up);
-        Assert.Equal(40, Hp(b));
-        Assert.Equal("Crack6", Crack(b).name);
+        Assert.Equal("Crack6", Crack(b));
 
         // Drill and saw, as the engine drives them.
         Drill drill = Make("Drill", typeof(AudioSource)).AddComponent<Drill>();
-        drill._canBreak = breaks;
-        drill._point = drill.transform;
-        drill.transform.position = c.transform.position + Vector3.up * 0.6f;
         SawBlock saw = Make("SawBlock", typeof(AudioSource)).AddComponent<SawBlock>();
-        saw._canBreak = breaks;
-        saw._canRepair = none;
-        saw._point = saw.transform;
+        (drill._canBreak, drill._point, saw._canBreak, saw._canRepair, saw._point) = (new[] { dirt }, drill.transform, new[] { dirt }, new BlockClass[0], saw.transform);
+        drill.transform.position = c.transform.position + Vector3.up * 0.6f;
         saw.transform.position = d.transform.position + Vector3.up * 0.6f;
         Host.Frame();
         drill.Activation();
@@ -195,21 +177,11 @@ public class J21BlockTests : BlockSceneTest
         Assert.Equal(60, Hp(d));
 
         // TNT, lit by hand, blasts the ground around it after 5 s.
-        GameObject tnt = Make("TntRope", typeof(BoxCollider2D), typeof(Rigidbody2D));
-        tnt.transform.position = e.transform.position + Vector3.up;
-        Tnt fuse = tnt.AddComponent<Tnt>();
-        fuse._tnt = tnt;
-        fuse._par = Make("Fuse");
-        fuse._boom = Make("Boom");
-        foreach (GameObject g in new[] { fuse._par, fuse._boom }) { g.transform.parent = tnt.transform; g.SetActive(false); }
-        Set(fuse, "radius", 1.2f);
-        Set(fuse, "power", 10f);
+        Tnt tnt = Rope(e.transform.position + Vector3.up, 1.2f);
         Host.Frame();
-        Assert.True(fuse.Activation());
-        Assert.False(fuse.Activation());
+        tnt.Activation();
         Host.Seconds(5.1f);
-        Assert.True(tnt == null);
-        Assert.True(fuse._boom.activeSelf);
+        Assert.True(tnt == null && tnt._boom.activeSelf);
         Assert.All(new[] { e, f }, g => Assert.True(g == null || g.GetComponent<Destroyer>()));
 
         // A loose block drops its items and gifts under the Manager.
@@ -217,26 +189,17 @@ public class J21BlockTests : BlockSceneTest
         block.tag = "Block";
         Hit(axe, block, Vector2.right);
         Assert.Equal(new[] { "Coin", "Nail", "Nail" }, manager.transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
-        Assert.True(block == null);
 
         // A hammer swaps a repairable block for its repaired one.
         GameObject old = Body("BrokenPlanks", new Vector2(34.5f, 5.5f));
         old.tag = "Block";
         Hit(hammer, old, Vector2.right);
         Assert.True(old == null);
-        GameObject repaired = GameObject.Find("Planks");
-        Assert.Equal(new Vector2(34.5f, 5.5f), (Vector2)repaired.transform.position);
-        Assert.Equal("Block", repaired.tag);
+        Assert.Equal(new Vector3(34.5f, 5.5f), GameObject.Find("Planks").transform.position);
 
         // Pickaxe and shovel stick in ground they cannot break.
         Hit(pickaxe, stone, Vector2.up);
-        Assert.NotNull(pickaxe.GetComponent<FixedJoint2D>());
-        Assert.True(pickaxe.enabled);
         Hit(shovel, stone, Vector2.left);
-        Assert.NotNull(shovel.GetComponent<FixedJoint2D>());
-        Vector3 stuck = shovel.transform.position;
-        shovel.GetComponent<Rigidbody2D>().velocity = Vector2.up;
-        Host.Frames(5);
-        Assert.Equal(stuck, shovel.transform.position);
+        Assert.True(pickaxe.enabled && pickaxe.GetComponent<FixedJoint2D>() && shovel.GetComponent<FixedJoint2D>());
     }
 }

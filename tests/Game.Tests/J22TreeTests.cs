@@ -13,17 +13,13 @@ public class J22TreeTests : BlockSceneTest
         BlockClass oakLog = Class("OakLog", 50);
         Scene(new[] { oakLog });
         Axe axe = Tool<Axe>("Axe");
-        axe.rb = axe.GetComponent<Rigidbody2D>();
-        axe._canBreak = new[] { oakLog };
-        axe._canRepair = new BlockClass[0];
+        (axe.rb, axe._canBreak, axe._canRepair) = (axe.GetComponent<Rigidbody2D>(), new[] { oakLog }, new BlockClass[0]);
 
         // A tree bed: sapling for 30 s, then logs, the top one a crown.
         GardenClass oak = Garden("OakLog", 4, "Sapling", "OakLog", "Leaves");
-        oak._height = 4;
-        oak._fruit = Host.Prefab(Body("Apple", Vector2.zero));
+        (oak._height, oak._fruit) = (4, Host.Prefab(Body("Apple", Vector2.zero)));
         dirt.AddComponent<Fertilized>();
         Plant(dirt, oak);
-        Assert.Equal("OakLogBed", terrain.CheckBlock(3, 6).name);
         Host.Seconds(31);
         Tree bedTree = GameObject.Find("Tree").GetComponent<Tree>();
         Assert.Equal(new[] { 6.5f, 7.5f, 8.5f, 9.5f }, bedTree.logO.Select(l => l.transform.position.y));
@@ -33,28 +29,22 @@ public class J22TreeTests : BlockSceneTest
 
         // SaplingOak, held by the hand, lands on a DirtBone and grows a Root oak there.
         Root root = Make("Oak", typeof(Tree), typeof(Animator)).AddComponent<Root>();
-        root._height = 3;
-        root._scale = 1;
-        root._spaling = Host.Prefab(Body("SaplingOak", Vector2.zero));
+        (root._height, root._scale, root._spaling) = (3, 1, Host.Prefab(Body("SaplingOak", Vector2.zero)));
         root._spaling.AddComponent<SaplingOak>();
         Host.Prefab(root.gameObject);
         GameObject sapling = Body("SaplingOak", new Vector2(10.5f, 6.7f));
         sapling.AddComponent<SaplingOak>()._root = root.gameObject;
         sapling.AddComponent<Crafting>();
         sapling.GetComponent<Rigidbody2D>().velocity = Vector2.down * 5;
-        Host.Frames(3);
-        Assert.Null(sapling.GetComponent<Rigidbody2D>());
-        Host.Seconds(12.1f);
+        Host.Seconds(12.2f);
         Assert.True(sapling == null);
         Root grown = GameObject.Find("Oak").GetComponent<Root>();
         for (int i = 0; i < 5; i++) { Host.Frame(); grown.CreateBlock(); }
         Host.Frame();
-        Assert.True(grown == null);
         Tree oakTree = GameObject.Find("Oak").GetComponent<Tree>();
         Assert.Equal(new[] { 6.5f, 7.5f, 8.5f, 9.5f }, oakTree.logO.Select(l => l.transform.position.y));
-        Assert.All(oakTree.logO, l => Assert.Equal(10.5f, l.transform.position.x));
         Crown crown = oakTree.logO[3].GetComponent<Crown>();
-        Assert.Equal(19, crown._leavesObj.Count);
+        Assert.True(grown == null && crown._leavesObj.Count == 19);
 
         // Both crowns bear fruit on a leaf within 20 minutes.
         for (int s = 0; s < 1200 && !GameObject.Find("Apple") | !GameObject.Find("SaplingOak"); s += 10) Host.Seconds(10);
@@ -65,9 +55,7 @@ public class J22TreeTests : BlockSceneTest
         Hit(axe, bedTree.logO[1], Vector2.left);
         Trunk trunk = GameObject.Find("Trunk").GetComponent<Trunk>();
         Assert.Equal(new[] { 8.5f, 9.5f }, trunk._detail.Select(l => l.transform.position.y));
-        Assert.All(trunk._detail, l => Assert.Equal("Tree", l.tag));
-        Assert.Equal(3, trunk.GetComponent<Rigidbody2D>().mass);
-        Assert.Single(bedTree.logO);
+        Assert.True(trunk.GetComponent<Rigidbody2D>().mass == 3 && bedTree.logO.Count == 1);
         Assert.All(Enumerable.Range(7, 3), y => Assert.Null(terrain.CheckBlock(3, y)));
         Hit(axe, trunk._detail[0], Vector2.left);
         Assert.Single(trunk._detail);

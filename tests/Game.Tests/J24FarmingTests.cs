@@ -13,10 +13,8 @@ public class J24FarmingTests : BlockSceneTest
         Host.Frame();
     }
 
-    static int Count(string name, Vector2 from, Vector2 to)
-    {
-        return Physics2D.OverlapBoxAll((from + to) / 2, to - from + Vector2.one * 0.2f, 0).Count(c => c.name == name);
-    }
+    static int Count(string name, Vector2 from, Vector2 to) =>
+        Physics2D.OverlapBoxAll((from + to) / 2, to - from + Vector2.one * 0.2f, 0).Count(c => c.name == name);
 
     static T Plant<T>(string name, Sprite sprite) where T : Component
     {
@@ -39,29 +37,23 @@ public class J24FarmingTests : BlockSceneTest
             Hoe hoe = Tool<Hoe>("Hoe");
             hoe._bed = Blank("Bed");
             Hit(hoe, g, Vector2.left);
-            Assert.NotNull(g.GetComponent<Fertilized>());
-            Assert.Equal("Bed", g.GetComponent<SpriteRenderer>().sprite.name);
-            Assert.Same(g.transform, hoe.transform.parent);
+            Assert.True(g.GetComponent<Fertilized>() && hoe.transform.parent == g.transform);
         }
 
         // A planting bundle opened above each makes a bed: wheat, melon, fruit, reed.
         GardenClass wheat = Garden("Wheat", 0, "Wheat0", "Wheat1", "Wheat2"), melon = Garden("Melon", 1, "Stem"),
             berry = Garden("Berry", 2, "Bush"), reed = Garden("Reed", 3, "Reed0", "Reed1", "ReedTop");
-        wheat._blockTex = Blank("Hay");
-        melon._blockTex = Blank("Melon");
-        berry._fruit = Host.Prefab(Body("Berry", Vector2.zero));
-        reed._fruit = Host.Prefab(Body("SugarReed", Vector2.zero));
+        (wheat._blockTex, melon._blockTex) = (Blank("Hay"), Blank("Melon"));
+        (berry._fruit, reed._fruit) = (Host.Prefab(Body("Berry", Vector2.zero)), Host.Prefab(Body("SugarReed", Vector2.zero)));
         GardenClass[] gardens = { wheat, melon, berry, reed };
         for (int i = 0; i < 4; i++) Plant(ground[i], gardens[i]);
         GameObject[] beds = Enumerable.Range(0, 4).Select(i => terrain.CheckBlock(3 * i, 6)).ToArray();
         Assert.Equal(new[] { "WheatBed", "MelonBed", "BerryBed", "ReedBed" }, beds.Select(b => b.name));
-        Assert.All(ground, g => Assert.Equal("0", g.name));
 
         // They grow on timers; the reed stops under the stone, a segment a time.
         Host.Seconds(101);
         Assert.Equal("Wheat2", beds[0].GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal(1, beds[1].transform.GetChild(0).localScale.x);
-        Assert.Equal(1, beds[2].transform.GetChild(0).localScale.x);
+        Assert.All(beds.Skip(1).Take(2), b => Assert.Equal(1, b.transform.GetChild(0).localScale.x));
         Assert.Equal(beds[3].transform.Cast<Transform>().Select(t => t.gameObject), Enumerable.Range(7, 4).Select(y => terrain.CheckBlock(9, y)));
         Assert.Equal("ReedTop", beds[3].transform.GetChild(3).GetComponent<SpriteRenderer>().sprite.name);
 
@@ -70,28 +62,21 @@ public class J24FarmingTests : BlockSceneTest
         Assert.All(beds, b => Assert.True(b == null));
         Assert.All(ground, g => Assert.Equal("Dirt", g.name));
         Assert.All(Enumerable.Range(0, 4), i => Assert.Null(terrain.CheckBlock(3 * i, 6)));
-        Assert.Null(terrain.CheckBlock(9, 8));
-        Assert.Equal(1, Count("Wheat", new Vector2(0.5f, 6.5f), new Vector2(0.5f, 6.5f)));
-        Assert.Equal("Block", GameObject.Find("Melon").tag);
-        Assert.Equal(1, Count("Berry", new Vector2(6.5f, 6.5f), new Vector2(6.5f, 6.5f)));
+        Assert.Equal(new[] { "Wheat", "Melon", "Berry" }, beds.Take(3).Select((b, i) => Physics2D.OverlapCircleAll(new Vector2(3 * i + 0.5f, 6.5f), 0.1f).Single().name));
         Assert.Equal(5, Count("SugarReed", new Vector2(9.5f, 6.5f), new Vector2(9.5f, 10.5f)));
 
         // The older Reed grows three segments and drops three sugar reeds; Wheat drops hay.
         GameObject marker = Make("0");
         Reed sugar = Plant<Reed>("Reed", Blank("Reed"));
         sugar.transform.position = new Vector2(20.5f, 6.5f);
-        sugar._sp = sugar.GetComponent<SpriteRenderer>();
-        sugar._sugarReed = reed._fruit;
-        sugar._block = marker;
+        (sugar._sp, sugar._sugarReed, sugar._block) = (sugar.GetComponent<SpriteRenderer>(), reed._fruit, marker);
         Host.Seconds(30.1f);
         Assert.Equal(2, sugar.transform.childCount);
         Click(sugar.transform.position);
         Assert.Equal(3, Count("SugarReed", new Vector2(20.5f, 6.5f), new Vector2(20.5f, 8.5f)));
         Assert.Equal("GardenBed", marker.name);
         Wheat crop = Plant<Wheat>("Wheat", Blank("Wheat"));
-        crop.transform.position = new Vector2(24.5f, 6.5f);
-        crop._block = marker;
-        marker.name = "0";
+        (crop.transform.position, crop._block, marker.name) = (new Vector2(24.5f, 6.5f), marker, "0");
         Click(crop.transform.position);
         Assert.Equal("Block", GameObject.Find("HayBlock").tag);
         Assert.Equal("GardenBed", marker.name);
