@@ -129,13 +129,13 @@ public abstract class KitchenTest : SceneTest
         return null;
     }
 
-    /// <summary>The pot prefab: solid and trigger colliders on the device layer, the level ("Water", also
+    /// <summary>The pot prefab: on the device layer, solid, with a trigger inside; the level ("Water", also
     /// its colour), the mix and recipe layers, five ore slots.</summary>
     protected Pot Pot(Vector2 at)
     {
         GameObject g = Make("Pot", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Pot));
-        g.AddComponent<BoxCollider2D>().isTrigger = true;
         g.layer = DeviceLayer;
+        Child(g, "Inside", Vector2.zero, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
         g.transform.position = at;
         Pot pot = g.GetComponent<Pot>();
         pot._sp = Sprite(g, "Water");
