@@ -298,12 +298,14 @@ namespace UnityEngine
                 Rigidbody2D own = j.GetComponent<Rigidbody2D>();
                 if (own == null) continue;
                 bool hinge = j is HingeJoint2D;
-                Rigidbody2D lead = hinge || j.connectedBody == null ? j.connectedBody : own;
-                Rigidbody2D led = hinge ? own : j.connectedBody ?? own;
-                if (!j.bound || j.boundTo != j.connectedBody)
+                // A destroyed connected body counts as none: the joint holds to a point in space.
+                Rigidbody2D connected = j.connectedBody ? j.connectedBody : null;
+                Rigidbody2D lead = hinge || connected == null ? connected : own;
+                Rigidbody2D led = hinge ? own : connected ?? own;
+                if (!j.bound || !ReferenceEquals(j.boundTo, connected))
                 {
                     j.bound = true;
-                    j.boundTo = j.connectedBody;
+                    j.boundTo = connected;
                     j.offset = lead ? led.transform.position - lead.transform.position : led.transform.position;
                 }
                 if (lead)

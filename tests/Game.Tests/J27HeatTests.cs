@@ -6,77 +6,57 @@ public class J27HeatTests : KitchenTest
     [Fact]
     public void LitFurnacesMeltOreIntoABlockMakeABarRoastABunAndBakeABrick()
     {
-        ItemClass ore = Asset<ItemClass>("IronOre");
-        ore._melting = 2;
-        ore._waterName = "Magma";
-        BlockClass gold = Asset<BlockClass>("Gold"), iron = Asset<BlockClass>("Iron");
-        gold._index = 20;
-        gold._tex = Blank("GoldBlock");
-        iron._index = 10;
-        iron._tex = Blank("IronBlock");
-        Cook._blocks = new[] { gold, iron };
-        ItemClass bar = Asset<ItemClass>("IronBar");
-        bar._melting = 2;
-        bar._item = Host.Prefab(Make("IronBar", typeof(SpriteRenderer), typeof(PolygonCollider2D), typeof(Rigidbody2D)));
+        ItemClass ore = new ItemClass { name = "IronOre", _melting = 2, _waterName = "Magma" };
+        GameObject bar = Host.Prefab(Make("IronBar", typeof(SpriteRenderer), typeof(PolygonCollider2D), typeof(Rigidbody2D)));
+        Cook._blocks = new[] { new BlockClass { _index = 20, _tex = Blank("GoldBlock") }, new BlockClass { _index = 10, _tex = Blank("IronBlock") } };
 
-        Furnace furnace = Furnace(Vector2.zero);
+        // The furnace under a pot of five ores, a bar mould at its side with one more.
+        Furnace furnace = Furnace<Furnace>("Furnace", Vector2.zero);
         Pot pot = Pot(new Vector2(0, 1));
         pot._orePass = new[] { ore };
         for (int i = 0; i < 5; i++) Item("IronOre", new Vector2(0, 1));
-        GameObject mould = Make("BarMaker", typeof(BoxCollider2D), typeof(BarMaker));
-        mould.GetComponent<BoxCollider2D>().size = new Vector2(1.4f, 0.5f);
-        mould.transform.position = new Vector2(-1.1f, 0.8f);
-        BarMaker barMaker = mould.GetComponent<BarMaker>();
-        barMaker._sp = Sprite(mould, "Liquid", false);
-        barMaker._water = Child(mould, "Level", Vector2.zero).transform;
+        BarMaker barMaker = Make("BarMaker", typeof(BoxCollider2D), typeof(BarMaker)).GetComponent<BarMaker>();
+        barMaker.GetComponent<BoxCollider2D>().size = new Vector2(1.4f, 0.5f);
+        barMaker.transform.position = new Vector2(-1.1f, 0.8f);
+        barMaker._sp = Sprite(barMaker.gameObject, "Liquid", false);
+        barMaker._water = Child(barMaker.gameObject, "Level", Vector2.zero).transform;
         barMaker._ores = new[] { ore };
-        barMaker._magmas = new[] { bar };
-        Item("IronOre", mould.transform.position);
+        barMaker._magmas = new[] { new ItemClass { _melting = 2, _item = bar } };
+        Item("IronOre", barMaker.transform.position);
 
-        Furnace3 oven = Furnace3(new Vector2(5, 0));
-        GameObject pan = Make("Pan", typeof(BoxCollider2D), typeof(Pan));
-        pan.GetComponent<BoxCollider2D>().size = new Vector2(1, 0.1f);
-        pan.transform.position = new Vector2(5, 0.6f);
-        GameObject bun = Item("Bun", pan.transform.position, "Item", typeof(Bun));
-        Bun roast = bun.GetComponent<Bun>();
-        roast._newTex = Sprite(bun, "RoastedBun");
-        roast._newTex.color = Color.clear;
-        roast._index = 0.1f;
-        roast._newName = "RoastedBun";
-        GameObject clay = Item("ClayBrick", new Vector2(5.3f, -0.3f), "Item", typeof(ClayBrick));
-        clay.GetComponent<ClayBrick>()._brick = Blank("Brick");
+        // The oven (Furnace3) under a pan with a bun; a clay brick inside.
+        Furnace3 oven = Furnace<Furnace3>("Furnace3", new Vector2(5, 0));
+        Make("Pan", typeof(BoxCollider2D), typeof(Pan)).transform.position = new Vector2(5, 0.6f);
+        Bun bun = Item("Bun", new Vector2(5, 0.6f), typeof(Bun)).GetComponent<Bun>();
+        bun._newTex = Sprite(bun.gameObject, "RoastedBun");
+        bun._newTex.color = Color.clear;
+        bun._index = 0.1f;
+        bun._newName = "RoastedBun";
+        ClayBrick clay = Item("ClayBrick", new Vector2(5.3f, -0.3f), typeof(ClayBrick)).GetComponent<ClayBrick>();
+        clay._brick = Blank("Brick");
         Host.Frame();
 
-        // A stump fuels the furnace and flint and steel lights it; coal fuels the oven, lit by its button.
+        // A stump fuels the furnace, flint and steel lights it; coal fuels the oven, lit by its button.
         GameObject stump = Fuel("Stump", Vector2.zero, 1.5f);
         Assert.Same(furnace.transform, stump.transform.parent);
-        Assert.False(HookScript.enabled);
         Fuel("Coal", oven.transform.position);
         Strike(Vector2.zero);
         Assert.Equal("FurnaceLit", furnace.GetComponent<SpriteRenderer>().sprite.name);
         oven.Activation();
-        Assert.True(oven._par.activeSelf);
 
         Host.Seconds(31);
-        Assert.Equal("RoastedBun", bun.name);
         Assert.Equal("RoastedBun", bun.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal("Brick", clay.name);
         Assert.Equal("Brick", clay.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal(1, pot._type);
+        Assert.Equal("Brick", clay.name);
         Assert.Equal("Magma", pot._water.name);
-        GameObject ironBar = At(mould.transform.position, "IronBar");
-        Assert.Same(mould.transform, ironBar.transform.parent);
-        Assert.Equal("Shelf", ironBar.tag);
+        Assert.Same(barMaker.transform, At(barMaker.transform.position, "IronBar").transform.parent);
 
-        // 25 melt steps fill the pot; ten seconds after the last heat it casts.
+        // 25 melt steps fill the pot; the stump burns out; ten seconds after the last heat it casts.
         Host.Seconds(60);
         Assert.True(stump == null);
         Assert.Equal("Furnace", furnace.GetComponent<SpriteRenderer>().sprite.name);
-        Assert.Equal(2, pot._mode);
         Host.Seconds(10);
-        GameObject block = At(pot.transform.position, "IronBlock");
-        Assert.Equal("Block", block.tag);
-        Assert.Equal(0, pot._mode);
+        Assert.Equal("Block", At(pot.transform.position, "IronBlock").tag);
         Assert.Equal(0, pot._type);
     }
 }

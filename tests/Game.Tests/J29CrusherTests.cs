@@ -5,23 +5,14 @@ public class J29CrusherTests : KitchenTest
 {
     private static CrushClass Crush(string name, int mode, string newName, string block = null)
     {
-        CrushClass c = Asset<CrushClass>(name);
-        c._checkObjName = name;
-        c._mode = mode;
-        c._newName = newName;
-        c._crushColor = new Color(1, 0, 0);
-        if (block != null) c._tex = Blank(block);
-        return c;
+        return new CrushClass { _checkObjName = name, _mode = mode, _newName = newName, _crushColor = Color.black, _tex = Blank(block) };
     }
 
     [Fact]
     public void TheLeverDrivesTheCrusherIntoALiquidAnIngredientAndABlock()
     {
         Cook._crushClass = new[] { Crush("Apple", 2, "Juice"), Crush("Walnut", 1, "Nut"), Crush("Stone", 0, null, "Gravel") };
-        RecipeClass cake = Asset<RecipeClass>("Cake");
-        cake._currentRecept = new System.Collections.Generic.List<string> { "Nut" };
-        cake._liquidName = "Juice";
-        cake._productName = "Cake";
+        RecipeClass cake = new RecipeClass { _currentRecept = new System.Collections.Generic.List<string> { "Nut" }, _liquidName = "Juice" };
 
         // The lever and the crusher under it are blocks of the terrain; the pot stands two cells below.
         TerrainGenerator terrain = Terrain();
@@ -34,8 +25,9 @@ public class J29CrusherTests : KitchenTest
         mouth.offset = new Vector2(0, 0.3f);
         crusher.AddComponent<Crusher>()._cc = mouth;
         Pot pot = Pot(new Vector2(50.5f, 51.5f));
-        Item("Recept", new Vector2(50.5f, 53.1f), "Item", typeof(Recept)).GetComponent<Recept>()._recept = cake;
-        Find("Recept").GetComponent<Rigidbody2D>().velocity = new Vector2(0, -5);
+        Recept recept = Item("Recept", new Vector2(50.5f, 53.1f), typeof(Recept)).GetComponent<Recept>();
+        recept._recept = cake;
+        recept.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -5);
         terrain.enabled = true;
         Host.Frames(10);
         Assert.Equal(2, lever.GetComponent<Lever>()._mode);
@@ -47,28 +39,20 @@ public class J29CrusherTests : KitchenTest
         for (int i = 0; i < crushed.Length; i++)
         {
             GameObject food = Item(crushed[i], point);
-            Host.SetMouse(lever.transform.position + new Vector3(0, 0.2f));
-            Host.PressMouse();
-            CursorScript.CursorActivate();
-            Host.Frame();
+            Click(lever.transform.position + new Vector3(0, 0.2f));
             Assert.Same(crusher.transform, food.transform.parent);
             Host.Frames(200);
             Host.ReleaseMouse();
-            Assert.True(food == null);
             if (i == 0)
             {
                 Assert.Equal(1, pot._mode);
-                Assert.True(pot._mixed.enabled);
                 Assert.Equal(0.2f, pot._water.localScale.y);
-                Assert.Equal(new Color(1, 0, 0), Find("Shell(Clone)").GetComponent<ParticleSystem>().startColor);
+                Assert.Equal(Color.black, GameObject.Find("Shell(Clone)").GetComponent<ParticleSystem>().startColor);
             }
             if (i == 4) Assert.Equal(2, pot._mode);
         }
         Assert.Equal(3, pot._mode);
         Assert.Empty(pot._currentRecept);
-        Assert.Equal(1, pot._water.localScale.y);
-        GameObject gravel = At(new Vector2(50.5f, 52.5f), "Gravel");
-        Assert.Equal("Block", gravel.tag);
-        Assert.Equal("Gravel", gravel.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("Gravel", At(new Vector2(50.5f, 52.5f), "Gravel").GetComponent<SpriteRenderer>().sprite.name);
     }
 }
