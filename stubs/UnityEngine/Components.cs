@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
         public void SetTexture(string name, Texture2D tex) { textures[name] = tex; }
-        public Texture2D GetTexture(string name) { return textures.TryGetValue(name, out Texture2D t) ? t : null; }
     }
 
     /// <summary>Real pixels; coordinates outside the size wrap round (Repeat).</summary>
@@ -56,7 +55,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public float startWidth, endWidth;
+        public float startWidth;
         public Color startColor = Color.white, endColor = Color.white;
         public readonly Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
@@ -70,7 +69,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip lastPlayed { get; private set; }
+        internal AudioClip lastPlayed;
         public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
     }
 
@@ -129,7 +128,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
     }
 }
 
@@ -138,7 +136,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 
     public class Canvas : Behaviour { }
@@ -162,7 +159,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static AsyncOperation loading;
-        public static string loaded { get; internal set; }
+        internal static string loaded;
 
         /// <summary>Loads over a few frames: progress stops at 0.9 until activation is allowed.</summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)

@@ -12,7 +12,7 @@ namespace UnityEngine
         private static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static Vector3 mouse;
-        internal static bool mouseHeld, mouseDown, mouseUp;
+        internal static bool mouseDown, mouseUp;
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
@@ -41,16 +41,26 @@ namespace UnityEngine
             held.Clear();
             down.Clear();
             axes.Clear();
-            mouseHeld = mouseDown = mouseUp = false;
+            mouseDown = mouseUp = false;
             mouse = Vector3.zero;
             Time.time = 0;
             Physics2D.touching.Clear();
             SceneManagement.SceneManager.loaded = null;
+            Application.quitRequested = false;
         }
 
+        /// <summary>The clip an AudioSource last played.</summary>
+        public static AudioClip LastSound(AudioSource source) { return source.lastPlayed; }
+
+        /// <summary>Whether Application.Quit was called since the last Clear.</summary>
+        public static bool QuitRequested => Application.quitRequested;
+
+        /// <summary>The build index of the scene SceneManager last finished loading.</summary>
+        public static string LoadedScene => SceneManagement.SceneManager.loaded;
+
         public static void SetMouse(Vector2 world) { mouse = world; }
-        public static void PressMouse() { mouseHeld = mouseDown = true; }
-        public static void ReleaseMouse() { mouseHeld = false; mouseUp = true; }
+        public static void PressMouse() { mouseDown = true; }
+        public static void ReleaseMouse() { mouseUp = true; }
         public static void PressKey(KeyCode k) { held.Add(k); down.Add(k); }
         public static void ReleaseKey(KeyCode k) { held.Remove(k); }
         public static void SetAxis(string axis, float value) { axes[axis] = value; }
@@ -159,8 +169,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => Host.mouse;
         public static bool GetKeyDown(KeyCode k) { return Host.down.Contains(k); }
         public static bool GetKey(KeyCode k) { return Host.held.Contains(k); }
-        public static bool GetMouseButtonDown(int b) { return b == 0 && Host.mouseDown; }
-        public static bool GetMouseButton(int b) { return b == 0 && Host.mouseHeld; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && Host.mouseUp; }
         public static float GetAxisRaw(string axis) { return Host.axes.TryGetValue(axis, out float v) ? v : 0; }
     }
@@ -168,7 +176,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath => Host.DataPath;
-        public static bool quitRequested { get; private set; }
+        internal static bool quitRequested;
         public static void Quit() { quitRequested = true; }
     }
 
@@ -176,7 +184,6 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static Texture2D texture { get; private set; }
-        public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) { texture = tex; }
+        public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode) { }
     }
 }

@@ -146,7 +146,7 @@ public class J21BlockTests : BlockSceneTest
         Hit(hammer, a, Vector2.up);
         Assert.Equal(80, Hp(a));
         Assert.Equal("Crack2", Crack(a));
-        Assert.True(GameObject.Find("Breaks(Clone)") && manager.GetComponent<AudioSource>().lastPlayed);
+        Assert.True(GameObject.Find("Breaks(Clone)") && Host.LastSound(manager.GetComponent<AudioSource>()));
         Host.Seconds(3.1f);
         Assert.Equal("Crack1", Crack(a));
         Host.Seconds(3);

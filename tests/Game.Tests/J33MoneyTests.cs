@@ -83,7 +83,7 @@ public class J33MoneyTests : MoneyScene
         Assert.Equal(14, Manager.transform.childCount);
         Assert.Equal(60, Economy.Buy("Apple", new Vector2(-20, 0)));
         Assert.Equal(new[] { "50rub", "10rub" }, NotesUnderManager().Skip(14));
-        Assert.Same(Economy._buy, Manager.GetComponent<AudioSource>().lastPlayed);
+        Assert.Same(Economy._buy, Host.LastSound(Manager.GetComponent<AudioSource>()));
 
         GameObject bank = Body("Bank", new Vector2(10, 0));
         bank.AddComponent<TextMesh>();

@@ -168,9 +168,9 @@ public class J35ScreensTests : MoneyScene
         Assert.Equal(0.3f, Level._water.localScale.y, 3);
         Assert.Equal(0.35f, Level._liquid.localScale.x, 3);
         Host.Frames(10);
-        Assert.Equal("1", SceneManager.loaded);
+        Assert.Equal("1", Host.LoadedScene);
         Assert.Equal(0.05f, Level._liquid.localScale.x, 3);
         Level.ActQuit();
-        Assert.True(Application.quitRequested);
+        Assert.True(Host.QuitRequested);
     }
 }
