@@ -11,7 +11,7 @@ public class Tnt : MonoBehaviour
     public BlockManager _blockManager;
     public GameObject _boom;
 
-    void Start()
+    void Awake()
     {
         terrain = GameObject.Find("Terrain").GetComponent<TerrainGenerator>();
         _blockManager = GameObject.Find("Manager").GetComponent<BlockManager>();

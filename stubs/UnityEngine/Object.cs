@@ -71,7 +71,8 @@ namespace UnityEngine
                 if (!(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
             clone.name = go.name + "(Clone)";
             if (parent != null) clone.transform.SetParent(parent, false);
-            Host.Register(clone);
+            foreach (object o in map.Keys)
+                if (o is GameObject) Host.Register((GameObject)map[o]);
             clone.ActivateTree();
             return clone;
         }

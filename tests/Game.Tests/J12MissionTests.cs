@@ -165,6 +165,7 @@ public class J12MissionTests : SceneTest
     public void JourneyThenThrowingLightsTntThenDanceUntilFun()
     {
         VillageScene v = VillagerPrefab.Scene(-3, 3);
+        new GameObject("Terrain").AddComponent<TerrainGenerator>().enabled = false;
         GameObject tnt = new GameObject("DynamiteStick");
         tnt.AddComponent<Rigidbody2D>();
         Tnt t = tnt.AddComponent<Tnt>();

@@ -93,15 +93,15 @@ public class J32ShotTests : MachineScene
         blocks._block = new[] { dirt };
         Ground(terrain, "Dirt", 10, -1);
         Ground(terrain, "Dirt", 12, -1);
-        Tech("Fire", 10, 0, 0, typeof(Fire));
-        GameObject tnt = Body("Tnt", new Vector2(10.5f, 1.5f));
-        Tnt fuse = Child(tnt, "TntRope", Vector2.zero).gameObject.AddComponent<Tnt>();
-        fuse.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.3f;
-        fuse._tnt = tnt;
-        fuse._par = Child(tnt, "Sparks", Vector2.zero, false).gameObject;
-        fuse._boom = Child(tnt, "Boom", Vector2.zero, false).gameObject;
-        Set(fuse, "radius", 3f);
-        Set(fuse, "power", 10f);
+        GameObject prefab = Body("Tnt", new Vector2(10.5f, 1.5f));
+        Tnt stick = Child(prefab, "TntRope", Vector2.zero).gameObject.AddComponent<Tnt>();
+        stick.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.3f;
+        stick._tnt = prefab;
+        stick._par = Child(prefab, "Sparks", Vector2.zero, false).gameObject;
+        stick._boom = Child(prefab, "Boom", Vector2.zero, false).gameObject;
+        Set(stick, "radius", 3f);
+        Set(stick, "power", 10f);
+        Host.Prefab(prefab);
         Slavik miner = Villager(new Vector2(12.5f, 1.5f));
         terrain.enabled = true;
 
@@ -109,7 +109,11 @@ public class J32ShotTests : MachineScene
         Host.Seconds(1.1f);
         Assert.Equal((9f, 100f), (near._hp, far._hp));
         Assert.True(blast._boom.activeSelf && bomb == null);
-        Host.Seconds(5);
+        // Lit in the frame it is made, as a villager's ThrowingMission lights the stick it throws.
+        GameObject tnt = Object.Instantiate(prefab);
+        Tnt fuse = tnt.GetComponentInChildren<Tnt>();
+        Assert.True(fuse.Activation());
+        Host.Seconds(5.1f);
         Assert.Equal("Body", miner.name);
         Assert.Null(terrain.CheckBlock(12, -1));
         Assert.True(fuse._boom.activeSelf && fuse._par.activeSelf && tnt == null);
