@@ -49,7 +49,7 @@ public class Foundry : MonoBehaviour
                     {   
                         // Only the first unit of a fresh cast sets the metal index, so later pours
                         // cannot change it.
-                        if(_container==0&&!_isHotting)
+                        if(_container==0)
                         {
                             _melting = _option.GetComponent<Pot>()._index;
                         }

@@ -19,7 +19,7 @@ public class J28CastingTests : KitchenTest
         Vector2 o = new Vector2(20, 70);
         Furnace<Furnace>("Furnace", o);
         Pot pot = Pot(o + Vector2.up);
-        pot._blockPass = new[] { new BlockClass { name = "IronBlock", _meltName = "Magma" } };
+        pot._blockPass = new[] { new BlockClass { name = "IronBlock", _meltName = "Magma", _index = 10 } };
         Body("IronBlock", pot.transform.position).tag = "Block";
         Foundry foundry = Make("Foundry", typeof(BoxCollider2D), typeof(Foundry)).GetComponent<Foundry>();
         GameObject mould = foundry.gameObject;
@@ -28,7 +28,6 @@ public class J28CastingTests : KitchenTest
         mould.transform.position = o + Vector2.left;
         foundry._isHotting = true;
         foundry._passName = "Magma";
-        foundry._melting = 10;
         foundry._point = Child(mould, "Point", new Vector2(0, 0.5f)).transform;
         foundry._water = Child(mould, "Level", Vector2.zero).transform;
         foundry._water.localScale = new Vector2(1, 0);
@@ -84,7 +83,7 @@ public class J28CastingTests : KitchenTest
         Assert.Equal(1, sword.GetComponent<SpriteRenderer>().color.a);
         Assert.Equal("Shelf", sword.tag);
 
-        // Taken off the mould onto the anvil, the hot sword is hammered and hardens; later it cools.
+        // Taken off the mould onto the anvil, the hot sword (the pot's metal index, 10) is hammered and hardens; later it cools.
         Click(sword.transform.position);
         DragTo(o + new Vector2(-4, 0.8f));
         Hammer hammer = Item("Hammer", o + new Vector2(-4, 3), typeof(AudioSource), typeof(Hammer)).GetComponent<Hammer>();
