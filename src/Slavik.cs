@@ -441,9 +441,9 @@ public class Slavik : MonoBehaviour
         GameObject _obRope = new GameObject();
         _obRope.transform.position = _setPoint.transform.position;
         _obRope.transform.parent = _setPoint.transform.parent;
-        // The rope ends are the balloon, the parent of the attach point, and a new anchor created
-        // at the attach point and parented alongside it. The rope uses the balloon's first child.
-        _obRopeBox.AddComponent<Rope>().Settings(_ob.transform,_setPoint.parent.transform,_material, _obRope.transform, _ob.transform.GetChild(0).gameObject.transform);
+        // The rope ends are the parent of the attach point, tied at a new anchor created at the
+        // attach point and parented alongside it, and the balloon, tied at its first child.
+        _obRopeBox.AddComponent<Rope>().Settings(_setPoint.parent.transform,_ob.transform,_material, _obRope.transform, _ob.transform.GetChild(0).gameObject.transform);
         _ob.GetComponent<Balloon>().SetColor(_balloonColor, new Vector2(Random.Range(-3, 3), 10), 30);
 
         

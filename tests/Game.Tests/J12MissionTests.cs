@@ -114,6 +114,11 @@ public class J12MissionTests : SceneTest
         Assert.True(loot == null);
         Assert.Equal(40, thief._damage);
         Assert.Equal(10, GameObject.Find("Balloon").GetComponent<Rigidbody2D>().velocity.y);
+        // the rope's joint holds the body at its balloon point and the balloon at its rope point
+        DistanceJoint2D rope = thief.bones[0].GetComponent<DistanceJoint2D>();
+        Transform balloon = rope.connectedBody.transform;
+        Assert.True(Vector2.Distance(thief._baloonPoint.position, rope.transform.TransformPoint(rope.anchor)) < 1e-4f);
+        Assert.True(Vector2.Distance(balloon.GetChild(0).position, balloon.TransformPoint(rope.connectedAnchor)) < 1e-4f);
 
         Slavik banker = VillagerPrefab.Spawn(v, 0);
         v.Economy.Take(new Vector2(1, 1), 500);
