@@ -154,6 +154,7 @@ public class ItemManager : MonoBehaviour
                     _newObj.AddComponent<Holder>().Settings(_shelves.gameObject);        
 
                     }                                                  
+                    _newObj = null;
                 break;
             }   
         }

@@ -168,6 +168,9 @@ public class J01WorldTests : SceneTest
         enternet.PutMoney(70);
         items.CreateItem("Apple").transform.position = new Vector2(10.5f, 60);
         items.CreateItem("Apple").transform.parent = items._shelves;
+        // A shelved item no prefab is named after (a dropped arrow is renamed "Null").
+        GameObject dropped = items.CreateItem("Apple");
+        (dropped.name, dropped.transform.parent, dropped.transform.position) = ("Null", items._shelves, new Vector2(5, 5));
         Slavik villager = people.CreateSlavik(new Vector2(30, 52), people._Slavik).GetComponent<Slavik>();
         villager._armor = 2;
         villager._damage = 15;
@@ -185,6 +188,7 @@ public class J01WorldTests : SceneTest
         Assert.Equal(new Vector3(10.5f, 60), items.transform.GetChild(0).position);
         Assert.NotNull(items.transform.GetChild(0).GetComponent<Rigidbody2D>());
         Assert.NotNull(items._shelves.GetChild(0).GetComponent<Holder>());
+        Assert.Equal((1, Vector3.zero), (items._shelves.childCount, items._shelves.GetChild(0).position));
         Slavik loaded = people.transform.GetChild(0).GetComponent<Slavik>();
         Assert.Equal((new Vector3(30, 52), 2f, 15f), (loaded.transform.position, loaded._armor, loaded._damage));
         Assert.True(loaded._manager._weaponBack.activeSelf);
