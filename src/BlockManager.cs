@@ -92,9 +92,8 @@ public class BlockManager : MonoBehaviour
         if(_block[_index]._gift != null){
              for (int i = 0; i < _block[_index]._lot; i++)
             {
-                // This is an int range from 0 to 99 with an inclusive comparison, so _random 0
-                // still gives a 1% chance and 99 or more always succeeds.
-                if(Random.Range(0,100)<=_block[_index]._random){
+                // An int from 0 to 99 below _random: a _random percent chance, 0 never, 100 always.
+                if(Random.Range(0,100)<_block[_index]._random){
                     GameObject _gift = Instantiate(_block[_index]._gift._item);
                     _gift.name = _block[_index]._gift._item.name;
                     _gift.transform.position = new Vector2(_vec.x + Random.Range(-0.4f, 0.4f), _vec.y + Random.Range(-0.4f, 0.4f));

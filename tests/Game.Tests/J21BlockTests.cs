@@ -189,6 +189,13 @@ public class J21BlockTests : BlockSceneTest
         block.tag = "Block";
         Hit(axe, block, Vector2.right);
         Assert.Equal(new[] { "Coin", "Nail", "Nail" }, manager.transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n));
+        // A gift chance of 0 percent never gives one.
+        (planks._numDrop, planks._lot, planks._random) = (0, 500, 0);
+        GameObject bare = Body("Planks", new Vector2(32.5f, 5.5f));
+        bare.tag = "Block";
+        Hit(axe, bare, Vector2.right);
+        Assert.True(bare == null);
+        Assert.Single(manager.transform.Cast<Transform>(), t => t.name == "Coin");
 
         // A hammer swaps a repairable block for its repaired one.
         GameObject old = Body("BrokenPlanks", new Vector2(34.5f, 5.5f));
