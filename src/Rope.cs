@@ -123,7 +123,7 @@ public class Rope : MonoBehaviour
            }
            else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>() &&_first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {
-                    CreateJoint(_second.gameObject,_first.transform.parent.gameObject);
+                    CreateJoint(_first.transform.parent.gameObject,_second.gameObject);
            }
            else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>()==null && _second.transform.parent.gameObject.GetComponent<Rigidbody2D>() && _first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {

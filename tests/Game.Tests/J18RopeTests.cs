@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,20 @@ public class J18RopeTests : HandScene
         Assert.True(Cursor.enabled);
         Host.Frame();
         Assert.True(coil == null);
+
+        // A first end without a body of its own (a wheel on a frame) ties through its parent's body.
+        GameObject frame = Make("Frame", typeof(Rigidbody2D));
+        frame.transform.position = new Vector2(2, 8);
+        GameObject wheel = Make("Wheel", typeof(BoxCollider2D));
+        wheel.transform.position = frame.transform.position;
+        wheel.transform.parent = frame.transform;
+        GameObject post = Body("Post", new Vector2(6, 8));
+        Use(Body("Rope", new Vector2(0, 5)));
+        Click(new Vector2(2.2f, 8));
+        Click(new Vector2(5.8f, 8));
+        joint = frame.GetComponent<DistanceJoint2D>() ?? post.GetComponent<DistanceJoint2D>();
+        Vector2[] ends = { joint.transform.TransformPoint(joint.anchor), joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) };
+        Assert.Equal(new[] { new Vector2(2.2f, 8), new Vector2(5.8f, 8) }, ends.OrderBy(p => p.x));
 
         GameObject trap = Make("Trap", typeof(BoxCollider2D), typeof(Trap));
         trap.transform.position = new Vector2(10.5f, 0.5f);

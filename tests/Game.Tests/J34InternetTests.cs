@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.UI;
@@ -55,6 +56,9 @@ public class J34InternetTests : MoneyScene
         Assert.Equal(x, balloon.transform.position.x);
         DistanceJoint2D rope = balloon.GetComponent<DistanceJoint2D>() ?? cargo.GetComponent<DistanceJoint2D>();
         Assert.Contains(rope.connectedBody.gameObject, new[] { cargo, balloon });
+        // The joint ties the balloon's knot to the cargo's origin, where the rope line is drawn.
+        Vector2[] ends = { rope.transform.TransformPoint(rope.anchor), rope.connectedBody.transform.TransformPoint(rope.connectedAnchor) };
+        Assert.Equal(new Vector2[] { cargo.transform.position, balloon.transform.GetChild(0).position }, ends.OrderBy(p => p.y));
         Host.Frame();
     }
 
@@ -104,6 +108,7 @@ public class J34InternetTests : MoneyScene
         balloon.GetComponent<Balloon>()._sp = balloon.GetComponent<SpriteRenderer>();
         balloon.GetComponent<Balloon>()._baloons = new[] { Blank("Red"), Blank("Black"), Blank("Blue") };
         Make("Knot").transform.parent = balloon.transform;
+        balloon.transform.GetChild(0).localPosition = new Vector2(0, -0.5f);
         CharacterManager characters = Manager.AddComponent<CharacterManager>();
         characters._baloon = balloon;
         GameObject box = Host.Prefab(Body("BoxPrefab", Vector2.zero));
