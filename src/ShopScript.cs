@@ -117,6 +117,7 @@ public class ShopScript : MonoBehaviour
     {
         Slavik _slav = _product[_currentProduct]._jober.CreateCharacter().GetComponent<Slavik>();
         _slav.transform.position = new Vector2(_enternet._computer.transform.position.x, 50);
+        _slav.transform.parent = _chM._humans;
         _chM.CreateBaloon(_slav);
     }
 

@@ -111,6 +111,7 @@ public class J34InternetTests : MoneyScene
         balloon.transform.GetChild(0).localPosition = new Vector2(0, -0.5f);
         CharacterManager characters = Manager.AddComponent<CharacterManager>();
         characters._baloon = balloon;
+        characters._humans = Make("Characters").transform;
         GameObject box = Host.Prefab(Body("BoxPrefab", Vector2.zero));
         box.AddComponent<Box>();
         GameObject bundle = Host.Prefab(Body("BundlePrefab", Vector2.zero));
@@ -180,6 +181,7 @@ public class J34InternetTests : MoneyScene
         Assert.Equal(15, enternet._summa);
         Slavik worker = GameObject.Find("Slavik").GetComponent<Slavik>();
         Assert.Equal("Miner", worker._work);
+        Assert.Same(characters._humans, worker.transform.parent); // saved, cleaned up and found with the villagers
         AssertDelivered(worker.gameObject, 7);
 
         Darknet dark = Make<Darknet>("Darknet");
