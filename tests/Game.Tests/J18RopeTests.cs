@@ -24,9 +24,9 @@ public class J18RopeTests : HandScene
 
         // A first end without a body of its own (a wheel on a frame) ties through its parent's body.
         GameObject frame = Make("Frame", typeof(Rigidbody2D));
-        frame.transform.position = new Vector2(2, 8);
+        frame.transform.position = new Vector2(2, 7);
         GameObject wheel = Make("Wheel", typeof(BoxCollider2D));
-        wheel.transform.position = frame.transform.position;
+        wheel.transform.position = new Vector2(2, 8);
         wheel.transform.parent = frame.transform;
         GameObject post = Body("Post", new Vector2(6, 8));
         Use(Body("Rope", new Vector2(0, 5)));
