@@ -123,7 +123,7 @@ public class Rope : MonoBehaviour
            }
            else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>() &&_first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {
-                    CreateJoint(_second.gameObject,_first.transform.parent.gameObject);
+                    CreateJoint(_first.transform.parent.gameObject,_second.gameObject);
            }
            else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>()==null && _second.transform.parent.gameObject.GetComponent<Rigidbody2D>() && _first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {
@@ -140,7 +140,7 @@ public class Rope : MonoBehaviour
                 _dj.maxDistanceOnly=true;
                 _dj.breakForce=600;
            _dj.enableCollision=true;
-                    _dj.anchor=_first.transform.InverseTransformPoint(_point1.position);
-                    _dj.connectedAnchor=_second.transform.InverseTransformPoint(_point2.position);      
+                    _dj.anchor=new Vector2(_point1.localPosition.x,_point1.localPosition.y);
+                    _dj.connectedAnchor=new Vector2(_point2.localPosition.x,_point2.localPosition.y);      
        }
 }

@@ -152,6 +152,6 @@ public class ShopScript : MonoBehaviour
         _pointBaloon.transform.position = _obj.transform.position;
         _pointBaloon.transform.parent = _obj.transform;
         // The second argument is the anchor's parent, that is the cargo itself.
-        _rope.AddComponent<Rope>().Settings(_b.transform, _pointBaloon.transform.parent.transform, _material, _pointBaloon.transform, _b.transform.GetChild(0).gameObject.transform);
+        _rope.AddComponent<Rope>().Settings(_b.transform, _pointBaloon.transform.parent.transform, _material, _b.transform.GetChild(0).gameObject.transform, _pointBaloon.transform);
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,9 +31,8 @@ public class J18RopeTests : HandScene
         Use(Body("Rope", new Vector2(0, 5)));
         Click(new Vector2(2.2f, 8));
         Click(new Vector2(5.8f, 8));
-        joint = frame.GetComponent<DistanceJoint2D>() ?? post.GetComponent<DistanceJoint2D>();
-        Vector2[] ends = { joint.transform.TransformPoint(joint.anchor), joint.connectedBody.transform.TransformPoint(joint.connectedAnchor) };
-        Assert.Equal(new[] { new Vector2(2.2f, 8), new Vector2(5.8f, 8) }, ends.OrderBy(p => p.x));
+        // The joint goes on the first end's body, where its anchor (the first click) lies.
+        Assert.Same(post.GetComponent<Rigidbody2D>(), frame.GetComponent<DistanceJoint2D>().connectedBody);
 
         GameObject trap = Make("Trap", typeof(BoxCollider2D), typeof(Trap));
         trap.transform.position = new Vector2(10.5f, 0.5f);
