@@ -272,6 +272,7 @@ public class Hook : MonoBehaviour
 
         for(int i = 0; i < _craft.Length; i++)
         {           
+            index = 0;
             List<string> _test = new List<string>();
 
             foreach (var item in _craft[i]._currentCraft)
@@ -290,8 +291,7 @@ public class Hook : MonoBehaviour
                     {
                      if(coll[j].GetComponent<Hot>())
                         {
-                            // index is a field and is never reset, so a recipe without a Hot
-                            // ingredient passes on the value left by an earlier call.
+                            // The last matched Hot ingredient of this recipe decides the index.
                             index = coll[j].GetComponent<Hot>()._index; 
                         }                      
                         // Each collider uses up at most one ingredient, so a name listed twice

@@ -21,6 +21,7 @@ public class Table : MonoBehaviour
 
         for (int i = 0; i < _craft.Length; i++)
         {
+            index = 0;
             List<string> _currentCraft = new List<string>();
             // Copied so each matched ingredient can be struck off without changing the recipe.
             foreach (string _c in _craft[i]._currentCraft)

@@ -38,5 +38,20 @@ public class J15UseTests : HandScene
         Assert.True(plank == null && other == null);
         Host.Frame();
         Assert.False(Hook.enabled);
+
+        // The heat passed on is the crafted ingredients' own: a hot ingot adds 800 / 400, cold planks after it nothing.
+        CraftClass blade = ScriptableObject.CreateInstance<CraftClass>();
+        blade._currentCraft = new List<string> { "Ingot" };
+        blade._mode = 1;
+        blade._item = board._item;
+        board._item.AddComponent<Hot>();
+        Hook._craft = new[] { blade, board };
+        Body("Ingot", new Vector2(12, 4)).AddComponent<Hot>()._index = 800;
+        Use(GameObject.Find("Ingot"));
+        Assert.Equal(2, Physics2D.OverlapCircleAll(new Vector2(12, 4), 0.1f)[0].GetComponent<Hot>()._index);
+        Body("Plank", new Vector2(16, 4));
+        Body("Plank", new Vector2(17, 4));
+        Use(GameObject.Find("Plank"));
+        Assert.Equal(0, Physics2D.OverlapCircleAll(new Vector2(16, 4), 0.1f)[0].GetComponent<Hot>()._index);
     }
 }

@@ -29,12 +29,22 @@ public class J30WorkbenchTests : KitchenTest
         creator._furnace = Furnace<Furnace>("Furnace", creator.transform.position).gameObject;
         creator._furnace.SetActive(false);
         Bricks(creator.transform.position);
+        // First a hot ingot (800) on the table makes a chair of heat 800 / 400; the cold planks' chair after it gets none.
+        chair.AddComponent<Hot>();
+        table._craft = new[] { new CraftClass { _currentCraft = new System.Collections.Generic.List<string> { "Ingot" }, _mode = 1, _item = chair }, table._craft[0] };
+        Item("Ingot", new Vector2(40, 50.8f), typeof(Hot)).GetComponent<Hot>()._index = 800;
         Host.Frame();
+        table.Crafting();
+        Host.Frame();
+        GameObject hotChair = At(new Vector2(40, 51), "Chair");
+        Assert.Equal(2, hotChair.GetComponent<Hot>()._index);
+        hotChair.transform.position = new Vector2(30, 30);
 
         table.Crafting();
         Host.Frame();
         Assert.True(plank == null && other == null && hammer != null);
         Assert.NotNull(At(new Vector2(40, 51), "Chair").GetComponent<Rigidbody2D>());
+        Assert.Equal(0, At(new Vector2(40, 51), "Chair").GetComponent<Hot>()._index);
         Host.Seconds(0.6f);
         Assert.Equal(11, At(new Vector2(43, 51.2f), "BrickBlock").layer);
         Assert.Null(At(new Vector2(43, 51.3f), "Brick"));
