@@ -110,6 +110,7 @@ public class Hammer : MonoBehaviour
     /// </summary>
     bool CheckPlanks(Vector2 _vec)
     {
+        _plank1 = _plank2 = null;
         foreach (Collider2D hit in Physics2D.OverlapCircleAll(_vec, 0.5f))
         {
             if (hit.name == "Plank")

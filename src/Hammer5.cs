@@ -37,6 +37,7 @@ public class Hammer5 : MonoBehaviour
     }
     bool CheckPlanks(Vector2 _vec)
     {
+        _plank1 = _plank2 = null;
         foreach (Collider2D hit in Physics2D.OverlapCircleAll(_vec, 0.5f))
         {
             if (hit.name == "Plank")
@@ -48,8 +49,6 @@ public class Hammer5 : MonoBehaviour
                 _plank1 = hit.gameObject;
             }
         }
-        // The plank fields are kept from earlier calls, so a found plank stays set even when a
-        // later circle holds none.
         if (_plank1 == null || _plank2 == null)
         {
             return false;

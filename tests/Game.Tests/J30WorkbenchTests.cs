@@ -9,6 +9,20 @@ public class J30WorkbenchTests : KitchenTest
         Item("CementBrick", at);
     }
 
+    /// <summary>Hooks a pin onto the plank (it becomes a BoxPlank) and throws the hammer down at the pin.</summary>
+    private GameObject Nail(GameObject hammer, GameObject plank)
+    {
+        GameObject pin = Item("Pin", plank.transform.position + new Vector3(0, 2));
+        pin.transform.localScale = Vector2.one * 0.3f;
+        Carry(pin, plank.transform.position + new Vector3(0, 0.4f), 10);
+        Assert.Equal("BoxPlank", plank.name);
+        Assert.Same(plank.transform, pin.transform.parent);
+        hammer.transform.position = pin.transform.position + new Vector3(0, 2);
+        hammer.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -15);
+        Host.Frames(8);
+        return pin;
+    }
+
     [Fact]
     public void TablesBuildRecipesPinsAndPlanksMakeABoxTheBowLoadsAndTheVillagerTakesTheItem()
     {
@@ -62,14 +76,7 @@ public class J30WorkbenchTests : KitchenTest
         planks[3].transform.localEulerAngles = new Vector3(0, 0, 180);
         for (int i = 0; i < 4; i++)
         {
-            GameObject pin = Item("Pin", planks[i].transform.position + new Vector3(0, 2));
-            pin.transform.localScale = Vector2.one * 0.3f;
-            Carry(pin, planks[i].transform.position + new Vector3(0, 0.4f), 10);
-            Assert.Equal("BoxPlank", planks[i].name);
-            Assert.Same(planks[i].transform, pin.transform.parent);
-            hammer.transform.position = pin.transform.position + new Vector3(0, 2);
-            hammer.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -15);
-            Host.Frames(8);
+            GameObject pin = Nail(hammer.gameObject, planks[i]);
             Assert.Equal("Pin", pin.name);
             if (i < 3) Assert.Equal("BoxCreator", planks[i + 1].transform.parent.name);
         }
@@ -91,5 +98,31 @@ public class J30WorkbenchTests : KitchenTest
         Carry(apple, new Vector2(55.5f, 45), 10);
         Assert.True(apple == null && villager._handItem.activeSelf);
         Assert.Equal("Apple", villager._handItem.GetComponent<SpriteRenderer>().sprite.name);
+    }
+
+    [Fact]
+    public void AfterAPairIsNailedAPinnedPlankAloneIsAMissForHammerAndHammer5()
+    {
+        // Hammer takes planks under Manager as loose, Hammer5 planks at the root.
+        foreach (bool five in new[] { false, true })
+        {
+            float y = five ? 70 : 60;
+            GameObject hammer = Item("Hammer", new Vector2(0, y), typeof(AudioSource));
+            hammer.GetComponent<PolygonCollider2D>().isTrigger = true;
+            if (five) hammer.AddComponent<Hammer5>()._sound = new AudioClip[3];
+            else
+            {
+                Hammer h = hammer.AddComponent<Hammer>();
+                h._canBreak = h._canRepair = new BlockClass[0];
+                h._sound = new AudioClip[3];
+            }
+            GameObject[] planks = { Item("Plank", new Vector2(60, y), typeof(Plank)), Item("Plank", new Vector2(58.8f, y), typeof(Plank)), Item("Plank", new Vector2(70, y), typeof(Plank)) };
+            if (five) foreach (GameObject p in planks) p.transform.parent = null;
+            Transform loose = planks[2].transform.parent;
+            Nail(hammer, planks[0]);
+            Assert.Equal("BoxCreator", planks[1].transform.parent.name);
+            Assert.Equal("PlankPin", Nail(hammer, planks[2]).name);
+            Assert.Same(loose, planks[2].transform.parent);
+        }
     }
 }
