@@ -89,8 +89,8 @@ public class RopeCursor : MonoBehaviour
     {
         if (enabled == true)
         {
-            _quit1.SetActive(false);
-            _quit2.SetActive(true);
+            _quit1.SetActive(true);
+            _quit2.SetActive(false);
             _cursor.enabled = true;
             _levelManager.enabled = true;
             _rope.SetActive(true);

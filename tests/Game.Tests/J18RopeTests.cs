@@ -17,7 +17,7 @@ public class J18RopeTests : HandScene
         Assert.Same(crate.GetComponent<Rigidbody2D>(), joint.connectedBody);
         Assert.True(joint.anchor == new Vector2(0.2f, 0) && joint.connectedAnchor == new Vector2(-0.2f, 0));
         Assert.False(RopeMode.enabled);
-        Assert.True(Cursor.enabled);
+        Assert.True(Cursor.enabled && Quit1.activeSelf && !Quit2.activeSelf);
         Host.Frame();
         Assert.True(coil == null);
 
