@@ -18,7 +18,7 @@ public class Balloon : MonoBehaviour
     void Update()
     {
         // Velocity is set each frame, so other forces never move the balloon.
-        _rb.GetComponent<Rigidbody2D>().velocity = Vector2.up * _speed;
+        _rb.GetComponent<Rigidbody2D>().velocity = _speed;
     }
     /// <summary>
     /// Unknown colour names keep the current sprite but still set speed and lifetime.

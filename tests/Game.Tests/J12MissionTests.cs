@@ -113,7 +113,9 @@ public class J12MissionTests : SceneTest
         Host.Frame();
         Assert.True(loot == null);
         Assert.Equal(40, thief._damage);
-        Assert.Equal(10, GameObject.Find("Balloon").GetComponent<Rigidbody2D>().velocity.y);
+        Balloon lift = GameObject.Find("Balloon").GetComponent<Balloon>();
+        Assert.Equal(new Vector2(lift._speed.x, 10), lift._rb.velocity); // drifts sideways as it rises
+        Assert.NotEqual(0, lift._speed.x);
         // the rope's joint holds the body at its balloon point and the balloon at its rope point
         DistanceJoint2D rope = thief.bones[0].GetComponent<DistanceJoint2D>();
         Transform balloon = rope.connectedBody.transform;
