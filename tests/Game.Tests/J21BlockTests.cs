@@ -55,18 +55,6 @@ public abstract class BlockSceneTest : SceneTest
         Host.Frame();
     }
 
-    /// <summary>A bare villager tagged Slavik, with what Attack needs; its Start and Update stay off.</summary>
-    protected static Slavik Villager(Vector2 at)
-    {
-        GameObject g = Body("Slavik", at);
-        g.tag = "Slavik";
-        g.AddComponent<AudioSource>();
-        Slavik s = g.AddComponent<Slavik>();
-        s.enabled = false;
-        s._rb = g.GetComponent<Rigidbody2D>();
-        return s;
-    }
-
     protected static GardenClass Garden(string name, int mode, params string[] sprites)
     {
         GardenClass g = ScriptableObject.CreateInstance<GardenClass>();

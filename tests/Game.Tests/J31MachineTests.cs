@@ -79,18 +79,6 @@ public abstract class MachineScene : SceneTest
     {
         o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
     }
-
-    /// <summary>Just what a hit needs of a villager; its life (Start, Update) is not run here.</summary>
-    protected static Slavik Villager(Vector2 at)
-    {
-        GameObject g = Body("Slavik", at);
-        g.tag = "Slavik";
-        g.AddComponent<AudioSource>();
-        Slavik s = g.AddComponent<Slavik>();
-        s.enabled = false;
-        s._rb = g.GetComponent<Rigidbody2D>();
-        return s;
-    }
 }
 
 public class J31MachineTests : MachineScene

@@ -57,6 +57,18 @@ public abstract class SceneTest : IDisposable
         return g;
     }
 
+    /// <summary>A bare villager tagged Slavik, with what Attack needs; its Start and Update stay off.</summary>
+    protected static Slavik Villager(Vector2 at)
+    {
+        GameObject g = Body("Slavik", at);
+        g.tag = "Slavik";
+        g.AddComponent<AudioSource>();
+        Slavik s = g.AddComponent<Slavik>();
+        s.enabled = false;
+        s._rb = g.GetComponent<Rigidbody2D>();
+        return s;
+    }
+
     /// <summary>The terrain as the scene holds it: "Terrain" at (0.5, 0.5), its TerrainGenerator off.</summary>
     protected static TerrainGenerator Terrain()
     {
