@@ -58,7 +58,7 @@ public class Crown : MonoBehaviour
             // A fruit every 15–20 minutes, hanging from a random leaf that has no Holder yet.
             yield return new WaitForSeconds(Random.Range(900, 1200));
             GameObject go = transform.GetChild(Random.Range(0, transform.childCount)).gameObject;
-            if (!go.GetComponent<Holder>())
+            if (!go.GetComponentInChildren<Holder>())
             {
                 GameObject fruit = Instantiate(_fruit);
                 fruit.transform.position = new Vector2(go.transform.position.x + Random.Range(-0.3f, 0.3f), go.transform.position.y + Random.Range(-0.3f, 0));
@@ -80,9 +80,9 @@ public class Crown : MonoBehaviour
             _leavesObj[a].name = "Leaves";
             _leavesObj[a].layer = 6;
             _leavesObj[a].transform.parent = null;
-            if (_leavesObj[a].GetComponent<Holder>()) 
+            if (_leavesObj[a].GetComponentInChildren<Holder>()) 
             {
-                _leavesObj[a].GetComponent<Holder>().Keep();
+                _leavesObj[a].GetComponentInChildren<Holder>().Keep();
             }
         }
         Destroy(this);
@@ -94,9 +94,9 @@ public class Crown : MonoBehaviour
         StopAllCoroutines();
         for (int a = 0; a < _leavesObj.Count; a++) 
         {
-            if (_leavesObj[a].GetComponent<Holder>()) 
+            if (_leavesObj[a].GetComponentInChildren<Holder>()) 
             {
-                _leavesObj[a].GetComponent<Holder>().Keep();
+                _leavesObj[a].GetComponentInChildren<Holder>().Keep();
             }
         }
     }

@@ -52,16 +52,16 @@ public class Fan : MonoBehaviour
                 break;
         }
 
-        // Sample point is one unit ahead of the fan at local angle + 90, the opposite direction of
-        // the self-thrust.
-        Vector2 _check = new Vector2(transform.position.x + Mathf.Cos(0.0174533f * (transform.localEulerAngles.z + 90)), transform.position.y + Mathf.Sin(0.0174533f * (transform.localEulerAngles.z + 90)));
+        // Sample point is one unit ahead of the fan at its world angle + 90, the opposite direction
+        // of the self-thrust.
+        Vector2 _check = new Vector2(transform.position.x + Mathf.Cos(0.0174533f * (transform.eulerAngles.z + 90)), transform.position.y + Mathf.Sin(0.0174533f * (transform.eulerAngles.z + 90)));
         Collider2D[] _coll = Physics2D.OverlapBoxAll(_check, new Vector2(0.5f, 0.97f), transform.rotation.z);
         foreach (Collider2D _c in _coll)
         {
             Rigidbody2D _rbClone = _c.GetComponent<Rigidbody2D>();
             if (_rbClone)
             {
-                _rbClone.AddForce(new Vector2(Mathf.Cos(0.0174533f * (transform.localEulerAngles.z + 90)) * 100, Mathf.Sin(0.0174533f * (transform.localEulerAngles.z + 90)) * 100));
+                _rbClone.AddForce(new Vector2(Mathf.Cos(0.0174533f * (transform.eulerAngles.z + 90)) * 100, Mathf.Sin(0.0174533f * (transform.eulerAngles.z + 90)) * 100));
             }
         }
 

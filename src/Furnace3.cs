@@ -60,7 +60,7 @@ public class Furnace3 : MonoBehaviour {
                 b.GetComponent<ClayBrick>().DoBreak();
             }
             if(b.name == "Pot") {
-                b.GetComponent<Pot3>().Waring();
+                if (b.GetComponent<Pot3>()) b.GetComponent<Pot3>().Waring(); else b.GetComponent<Pot>().Waring();
             }            
             if(b.name == "Pan") {
                 b.GetComponent<Pan>().Waring();

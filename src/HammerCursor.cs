@@ -137,10 +137,13 @@ public class HammerCursor : MonoBehaviour
             {
                 _currentBlock.transform.position=Vec(0);
                 _terrain.WriteBlock(_currentBlock);
-                // Once written into the terrain the block has no Rigidbody2D and no longer moves
-                // on its own.
+                // Once written into the terrain the block is a Ground block with no Rigidbody2D
+                // and no longer moves on its own.
+                _currentBlock.tag="Ground";
+                _currentBlock.layer=3;
                 Destroy(_currentBlock.GetComponent<Rigidbody2D>());
                 _currentBlock=null;
+                _terrain.TechSettings();
             }    
             else if(_currentItem)
             {     

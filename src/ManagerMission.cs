@@ -90,12 +90,11 @@ public class PathMission : State
             if (_obj)
             {
                 // A path that follows a moving object is abandoned after the gap grows beyond 30
-                // units. Ending it twice first clears the temporary path and then removes the
-                // mission that asked for it, so that mission does not immediately request a new
-                // path.
+                // units. The temporary path is cleared and the mission that asked for it is
+                // removed, so that mission does not immediately request a new path.
                 if (Vector2.Distance(_currentObj.position, _slavik.transform.position) > 30f)
                 {
-                    _manager.EndMission();
+                    _manager._extraBool = false;
                     _manager.EndMission();
                     _slavik._ladderType = 0;
                 }

@@ -17,8 +17,8 @@ public class Pickaxe : MonoBehaviour
     }
     private void Update()
     {
-        // Releases the stick when the joint has broken or the block stopped being Ground.
-        if(GetComponent<FixedJoint2D>()==null || _currentBlock.tag!="Ground")
+        // Releases the stick when the joint has broken or the block stopped being Ground (or is gone).
+        if(GetComponent<FixedJoint2D>()==null || !_currentBlock || _currentBlock.tag!="Ground")
         {
             Destroy(GetComponent<FixedJoint2D>());
             this.enabled=false;

@@ -140,7 +140,7 @@ public class Rope : MonoBehaviour
                 _dj.maxDistanceOnly=true;
                 _dj.breakForce=600;
            _dj.enableCollision=true;
-                    _dj.anchor=new Vector2(_point1.localPosition.x,_point1.localPosition.y);
-                    _dj.connectedAnchor=new Vector2(_point2.localPosition.x,_point2.localPosition.y);      
+                    _dj.anchor=_first.transform.InverseTransformPoint(_point1.position);
+                    _dj.connectedAnchor=_second.transform.InverseTransformPoint(_point2.position);      
        }
 }

@@ -14,8 +14,8 @@ public class Shovel : MonoBehaviour
     }
     void Update() {
         // Runs only while stuck in ground. Once the joint breaks or the block is no longer Ground,
-        // the joint is removed and Update switches off.
-        if (GetComponent<FixedJoint2D>() == false || _currentBlock.tag != "Ground") 
+        // the joint is removed and Update switches off; a destroyed block is no longer Ground.
+        if (GetComponent<FixedJoint2D>() == false || !_currentBlock || _currentBlock.tag != "Ground") 
         {
             Destroy(GetComponent<FixedJoint2D>());
             enabled = false;

@@ -389,7 +389,8 @@ public class Slavik : MonoBehaviour
                         }else{
                             _manager.CreateEating(_item.gameObject);
                         }
-                        break;
+                        // One meal a tick.
+                        return;
                     } 
                 } 
             }    

@@ -40,7 +40,7 @@ public class Store : MonoBehaviour
         _obj.transform.rotation = transform.rotation;
         if (_obj.GetComponent<Bundle>())
         {
-            _obj.GetComponent<Bundle>().Settings(_bundleMode, _bundleLot, null);
+            _obj.GetComponent<Bundle>().Settings(_bundleMode, _bundleLot, _obj.GetComponent<Bundle>()._garden);
         }
         return _obj;
     }

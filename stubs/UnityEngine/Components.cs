@@ -14,7 +14,7 @@ namespace UnityEngine
         public void SetTexture(string name, Texture2D tex) { textures[name] = tex; }
     }
 
-    /// <summary>Real pixels; coordinates outside the size wrap round (Repeat).</summary>
+    /// <summary>Real pixels, opaque white until set; coordinates outside the size wrap round (Repeat).</summary>
     public class Texture2D : Object
     {
         private readonly Color[] pixels;
@@ -26,6 +26,7 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
             pixels = new Color[width * height];
+            System.Array.Fill(pixels, Color.white);
         }
 
         private int Index(int x, int y)
@@ -80,10 +81,18 @@ namespace UnityEngine
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
     }
 
+    /// <summary>With loop off, the system ends after its duration (5 s) and disables its object.</summary>
     public class ParticleSystem : Component
     {
-        public bool loop;
+        private bool _loop = true;
+        internal float endsAt = float.PositiveInfinity;
         public Color startColor = Color.white;
+
+        public bool loop
+        {
+            get { return _loop; }
+            set { _loop = value; endsAt = value ? float.PositiveInfinity : Time.time + 5; }
+        }
     }
 
     public class Camera : Behaviour

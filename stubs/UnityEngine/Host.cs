@@ -89,7 +89,7 @@ namespace UnityEngine
                 .SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).ToArray();
         }
 
-        /// <summary>One frame: pending Start, the fixed step with its contacts, OnMouseDown, Update, coroutines, destroys.</summary>
+        /// <summary>One frame: pending Start, the fixed step with its contacts, OnMouseDown, Update, coroutines, ended particle systems, destroys.</summary>
         public static void Frame()
         {
             Time.time += FrameTime;
@@ -112,6 +112,11 @@ namespace UnityEngine
             {
                 foreach (Coroutine c in m.coroutines.ToArray()) c.Advance();
                 m.coroutines.RemoveAll(c => c.done);
+            }
+            foreach (ParticleSystem p in AllObjects().SelectMany(g => g.components.OfType<ParticleSystem>()).Where(p => Time.time >= p.endsAt).ToArray())
+            {
+                p.endsAt = float.PositiveInfinity;
+                p.gameObject.SetActive(false);
             }
             SceneManagement.SceneManager.Tick();
             DestroyPending();

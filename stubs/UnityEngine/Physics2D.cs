@@ -49,6 +49,7 @@ namespace UnityEngine
         internal Rigidbody2D boundTo;
         internal bool bound;
         internal Vector3 offset;
+        internal float angle;
     }
 
     public class AnchoredJoint2D : Joint2D
@@ -277,7 +278,7 @@ namespace UnityEngine
 
         private static bool Carried(Rigidbody2D rb, List<Joint2D> joints)
         {
-            return joints.Any(j => j.connectedBody == rb || (j.connectedBody == null && j.GetComponent<Rigidbody2D>() == rb)) ||
+            return joints.Any(j => !(j is HingeJoint2D) && j.connectedBody == rb || (j.connectedBody == null && j.GetComponent<Rigidbody2D>() == rb)) ||
                    rb.GetComponent<HingeJoint2D>() is HingeJoint2D h && h && h.connectedBody;
         }
 
@@ -310,10 +311,17 @@ namespace UnityEngine
                     j.bound = true;
                     j.boundTo = connected;
                     j.offset = lead ? led.transform.position - lead.transform.position : led.transform.position;
+                    // A fixed joint keeps the offset in the lead's frame and the angle between them.
+                    if (lead && !hinge)
+                    {
+                        j.offset = Quaternion.Euler(0, 0, -lead.rotation) * j.offset;
+                        j.angle = led.rotation - lead.rotation;
+                    }
                 }
                 if (lead)
                 {
-                    led.transform.position = lead.transform.position + j.offset;
+                    led.transform.position = lead.transform.position + (hinge ? j.offset : Quaternion.Euler(0, 0, lead.rotation) * j.offset);
+                    if (!hinge) led.rotation = lead.rotation + j.angle;
                     led.velocity = lead.velocity;
                 }
                 else
