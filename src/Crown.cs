@@ -55,7 +55,7 @@ public class Crown : MonoBehaviour
     {
         while (true)
         {
-            // A fruit every 15–20 minutes, hanging from a random leaf that has no Holder yet.
+            // A fruit every 15–20 minutes, hanging from a random leaf that holds no fruit (Holder) yet.
             yield return new WaitForSeconds(Random.Range(900, 1200));
             GameObject go = transform.GetChild(Random.Range(0, transform.childCount)).gameObject;
             if (!go.GetComponentInChildren<Holder>())

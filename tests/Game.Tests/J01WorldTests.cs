@@ -40,7 +40,7 @@ public class J01WorldTests : SceneTest
         world._worldSize = 100;
         BlockClass iron = Block("Iron", new Color(0.8f, 0.5f, 0.3f));
         iron._freq = 0.2f;
-        iron._height = 100;
+        iron._height = 40;
         iron._surfaceValue = 0.3f;
         world._block = new[] { Block("Stone", new Color(0.5f, 0.5f, 0.5f)), Block("Dirt", new Color(0.4f, 0.25f, 0.1f)), Block("Grass", new Color(0.2f, 0.7f, 0.2f)), iron };
         world._ore = new[] { iron };
@@ -125,6 +125,7 @@ public class J01WorldTests : SceneTest
         Assert.Equal(terrain.transform.childCount, terrain._blocks.Count);
         Assert.All(terrain._blocks, b => Assert.Same(b, terrain.CheckBlock(Cell(b).x, Cell(b).y)));
         Assert.Equal(new[] { "Dirt", "Grass", "Iron", "Stone" }, terrain._blocks.Select(b => b.name).Distinct().OrderBy(n => n));
+        Assert.All(terrain._blocks.Where(b => b.name == "Iron"), b => Assert.InRange(Cell(b).y, 0, 41));
         // Caves leave holes below the lowest surface (row 50); a tree's cells (no block class of
         // their colour: the deep block) stand on the soil its cell turned into.
         Assert.Contains(Enumerable.Range(1, 98 * 48), i => terrain.CheckBlock(1 + i % 98, 1 + i / 98) == null);

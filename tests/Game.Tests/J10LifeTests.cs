@@ -25,10 +25,13 @@ public class J10LifeTests : SceneTest
         Slavik starving = VillagerPrefab.Spawn(v, -30, 1.6f);
         starving._hunger = 0.1f;
         starving._hp = 1;
-        GameObject food = Body("Bun", new Vector2(2, 1));
-        food.tag = "Item";
-        food.AddComponent<Price>();
-        food.transform.parent = v.Manager.transform;
+        foreach (float x in new[] { 2f, 4f })
+        {
+            GameObject food = Body("Bun", new Vector2(x, 1));
+            food.tag = "Item";
+            food.AddComponent<Price>();
+            food.transform.parent = v.Manager.transform;
+        }
 
         Host.Seconds(2.1f); // Life ticks every 1 or 2 s
         Assert.True(a._hunger < 80 && a._fun < 60);

@@ -166,6 +166,16 @@ public class J12MissionTests : SceneTest
         Assert.True(b == null);
         Assert.False(a._manager.enabled);
         Assert.True(a._manager._weaponBack.activeSelf && !a._manager._weapon.activeSelf);
+
+        // An opponent dragged over 30 away drops the battle with its detour.
+        Slavik c = VillagerPrefab.Spawn(v, 5);
+        a._manager.CreateBattleOpponent(c);
+        Host.Frame();
+        Assert.True(a._manager._extraBool);
+        c.transform.position = new Vector2(45, 1.6f);
+        Host.Frame();
+        Assert.False(a._manager._extraBool || a._manager.enabled);
+        Assert.Empty(a._manager._Missions);
     }
 
     [Fact]

@@ -25,7 +25,9 @@ public class J14HandTests : HandScene
         Host.PressKey(KeyCode.T);
         Host.Frames(3);
         Host.ReleaseKey(KeyCode.T);
+        Host.Frame();
         Assert.Equal(15, Hook.transform.eulerAngles.z, 3);
+        Assert.Equal(15, crate.transform.eulerAngles.z, 3);
         Assert.True(Hook.rb.freezeRotation);
         Assert.NotNull(crate.GetComponent<Price>());
         Collider2D copy = Physics2D.OverlapCircleAll(new Vector2(3, 2.5f), 0.1f)[0];

@@ -8,6 +8,8 @@ public class J16HammerTests : HandScene
     {
         Ground(Land, "Dirt", 2, 0);
         GameObject pipe = Ground(Land, "Pipe", 3, 0);
+        Lever lever = Ground(Land, "Lever", 4, 0).AddComponent<Lever>();
+        lever.transform.localEulerAngles = new Vector3(0, 0, 270);
         Land.enabled = true;
         GameObject hammer = Body("Hammer", new Vector2(0, 5));
         Use(hammer);
@@ -20,8 +22,9 @@ public class J16HammerTests : HandScene
         Click(new Vector2(2.5f, 0.5f));
         Assert.NotNull(Land.CheckBlock(2, 0));
 
-        GameObject brick = Body("Brick", new Vector2(6, 6));
+        GameObject brick = Body("Fan", new Vector2(6, 6));
         brick.tag = "Block";
+        brick.AddComponent<Fan>().enabled = false;
         Click(new Vector2(6, 6));
         Host.SetMouse(new Vector2(3.2f, 0.4f));
         Host.Frames(20);
@@ -30,6 +33,7 @@ public class J16HammerTests : HandScene
         Assert.Same(brick, Land.CheckBlock(3, 0));
         Assert.Same(Land.transform, brick.transform.parent);
         Assert.Null(brick.GetComponent<Rigidbody2D>());
+        Assert.Equal(("Ground", 3, 4), (brick.tag, brick.layer, lever._mode));
 
         Host.Tap(KeyCode.Escape);
         Assert.False(Hammer.enabled);

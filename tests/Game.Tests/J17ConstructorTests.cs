@@ -40,5 +40,11 @@ public class J17ConstructorTests : HandScene
         Assert.Equal(3, ship.GetComponent<Rigidbody2D>().mass);
         Assert.Same(ship.GetComponent<Rigidbody2D>(), wheel.GetComponent<HingeJoint2D>().connectedBody);
         Assert.True(Cursor.enabled);
+
+        // Pushed, the ship moves and carries its wheel along.
+        Vector3 shipAt = ship.transform.position, wheelAt = wheel.transform.position;
+        ship.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 0);
+        Host.Frames(5);
+        Assert.True(ship.transform.position == shipAt + new Vector3(0.3f, 0) && wheel.transform.position == wheelAt + new Vector3(0.3f, 0));
     }
 }

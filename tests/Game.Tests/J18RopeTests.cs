@@ -33,6 +33,7 @@ public class J18RopeTests : HandScene
         Click(new Vector2(5.8f, 8));
         // The joint goes on the first end's body, where its anchor (the first click) lies.
         Assert.Same(post.GetComponent<Rigidbody2D>(), frame.GetComponent<DistanceJoint2D>().connectedBody);
+        Assert.True(frame.GetComponent<DistanceJoint2D>().anchor == new Vector2(0.2f, 1));
 
         GameObject trap = Make("Trap", typeof(BoxCollider2D), typeof(Trap));
         trap.transform.position = new Vector2(10.5f, 0.5f);

@@ -28,5 +28,16 @@ public class J20ShopTests : HandScene
         Assert.Equal(new[] { "500rub", "100rub", "50rub" }, Manager.transform.Cast<Transform>().Select(t => t.name));
         Assert.Equal("Pie", Hook.keepBlock.name);
         Assert.Equal(new Vector3(4.1f, 4.2f, 0), Hook.keepBlock.transform.position);
+
+        // A free store of planting bundles hands one on with its own garden.
+        Host.ReleaseMouse();
+        Host.Frame();
+        Store bundles = Make("Bundles", typeof(BoxCollider2D), typeof(Store)).GetComponent<Store>();
+        bundles.transform.position = new Vector2(-4, 4);
+        bundles._hook = Hook;
+        bundles._product = Host.Prefab(Body("Bundle", Vector2.zero));
+        GardenClass wheat = bundles._product.AddComponent<Bundle>()._garden = ScriptableObject.CreateInstance<GardenClass>();
+        Click(new Vector2(-4, 4));
+        Assert.Same(wheat, Hook.keepBlock.GetComponent<Bundle>()._garden);
     }
 }

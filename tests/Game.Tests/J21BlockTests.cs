@@ -196,5 +196,9 @@ public class J21BlockTests : BlockSceneTest
         Hit(pickaxe, stone, Vector2.up);
         Hit(shovel, stone, Vector2.left);
         Assert.True(pickaxe.enabled && pickaxe.GetComponent<FixedJoint2D>() && shovel.GetComponent<FixedJoint2D>());
+        // Once that block is gone they let go.
+        terrain.DeleteBlock(stone);
+        Host.Frames(2);
+        Assert.False(pickaxe.GetComponent<FixedJoint2D>() || shovel.GetComponent<FixedJoint2D>());
     }
 }

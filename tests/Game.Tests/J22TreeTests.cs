@@ -63,6 +63,8 @@ public class J22TreeTests : BlockSceneTest
         // The oak breaks the same way: its crown drops the leaves, a log sends the one above down.
         Hit(axe, oakTree.logO[3], Vector2.left);
         Assert.All(crown._leavesObj, l => Assert.True(l.transform.parent == null && l.GetComponent<Rigidbody2D>() && l.tag == "Block"));
+        GameObject seed = GameObject.Find("SaplingOak");
+        Assert.True(seed.GetComponent<Rigidbody2D>() && !seed.GetComponent<Holder>() && seed.tag != "Shelf");
         GameObject top = oakTree.logO[2];
         Hit(axe, oakTree.logO[1], Vector2.left);
         Assert.Equal(new[] { top }, top.transform.parent.GetComponent<Trunk>()._detail);

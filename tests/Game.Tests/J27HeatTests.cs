@@ -34,6 +34,9 @@ public class J27HeatTests : KitchenTest
         bun._newName = "RoastedBun";
         ClayBrick clay = Item("ClayBrick", new Vector2(5.3f, -0.3f), typeof(ClayBrick)).GetComponent<ClayBrick>();
         clay._brick = Blank("Brick");
+        Pot ovenPot = Pot(new Vector2(5, 1.1f));
+        ovenPot._orePass = new[] { ore };
+        Item("IronOre", ovenPot.transform.position);
         Host.Frame();
 
         // A stump fuels the furnace, flint and steel lights it; coal fuels the oven, lit by its button.
@@ -49,6 +52,7 @@ public class J27HeatTests : KitchenTest
         Assert.Equal("Brick", clay.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal("Brick", clay.name);
         Assert.Equal("Magma", pot._water.name);
+        Assert.Equal("Magma", ovenPot._water.name);
         Assert.Same(barMaker.transform, At(barMaker.transform.position, "IronBar").transform.parent);
 
         // 25 melt steps fill the pot; the stump burns out; ten seconds after the last heat it casts.
@@ -58,5 +62,10 @@ public class J27HeatTests : KitchenTest
         Host.Seconds(10);
         Assert.Equal("Block", At(pot.transform.position, "IronBlock").tag);
         Assert.Equal(0, pot._type);
+
+        // Its fire dies down after burnout, so new fuel can be lit again.
+        Fuel("Coal", Vector2.zero);
+        furnace.Activation();
+        Assert.Equal("FurnaceLit", furnace.GetComponent<SpriteRenderer>().sprite.name);
     }
 }

@@ -255,6 +255,23 @@ public class J31MachineTests : MachineScene
     }
 
     [Fact]
+    public void FanOnATiltedShipPushesAlongItsWorldAngle()
+    {
+        GameObject lever = Body("Lever", new Vector2(5.5f, 6.5f)), fan = Body("Fan", new Vector2(5.5f, 5.5f)), bank = Body("PowerBank", new Vector2(6.5f, 5.5f));
+        lever.AddComponent<Lever>();
+        fan.AddComponent<Fan>().enabled = false;
+        fan.GetComponent<Fan>()._wing = Child(fan, "Wing", Vector2.zero);
+        bank.AddComponent<PowerBank>()._power = 50;
+        Ship ship = BuildShip(new[] { lever, fan, bank }, Make("Wheel", typeof(CircleCollider2D), typeof(Rigidbody2D)), new Vector2(5.5f, 5.1f));
+        ship.transform.eulerAngles = new Vector3(0, 0, 30);
+
+        Click(lever);
+        Rigidbody2D leaf = Body("Leaves", fan.transform.position + new Vector3(-0.5f, 0.87f)).GetComponent<Rigidbody2D>();
+        Host.Frames(2);
+        Assert.Equal(-0.5f, leaf.velocity.normalized.x, 2);
+    }
+
+    [Fact]
     public void HopperTurnedTo90FillsChestAndNuclearBlockAndTopsUpATankFromATippedBarrel()
     {
         foreach (int x in new[] { 0, 3, 6, 9 }) Tech("Hopper", x, 0, x == 9 ? 0 : 90, typeof(Hopper)).GetComponent<BoxCollider2D>().isTrigger = true;
