@@ -24,7 +24,7 @@ public class BarMaker : MonoBehaviour
         {
             // Five ticks are needed per ore: scale 1 drops by 0.2 each tick and rounding to one
             // place lets it hit exactly 0.
-            foreach (var _name in Physics2D.OverlapBoxAll(transform.position, new Vector2(0.5f, 0.5f), transform.rotation.z))
+            foreach (var _name in Physics2D.OverlapBoxAll(transform.position, new Vector2(0.5f, 0.5f), transform.eulerAngles.z))
             {
                 if (CheckItem(_name.gameObject))
                 {

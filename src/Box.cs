@@ -72,10 +72,14 @@ public class Box : MonoBehaviour
         {
             _manager.CreateItem(_currentProduct).transform.position = new Vector2(transform.position.x, transform.position.y + 1);
             _lot--;
-            // Once empty, the box takes any product again.
+            // Once empty, the box takes any product again; below ten, more of its own.
             if(_lot == 0)
             {
                 mode = 0;
+            }
+            else
+            {
+                mode = 1;
             }
         }
     }

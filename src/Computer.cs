@@ -99,7 +99,7 @@ public class Computer : MonoBehaviour
     private bool checkAntenna()
     {
         // Box of 0.5 by 1.3 units around the computer.
-        Collider2D[] _coll = Physics2D.OverlapBoxAll(transform.position, new Vector2(0.5f, 1.3f), transform.rotation.z);
+        Collider2D[] _coll = Physics2D.OverlapBoxAll(transform.position, new Vector2(0.5f, 1.3f), transform.eulerAngles.z);
 
         foreach (Collider2D _c in _coll)
         {

@@ -234,12 +234,13 @@ public class Constructor : MonoBehaviour
         switch(_mode)
         {
             case 0:
-                if(_detailVec.Contains(new Vector2Int(Mathf.RoundToInt(_obj.transform.position.x - 0.5f), Mathf.RoundToInt(_obj.transform.position.y - 0.5f))))
+                if(_detail.Contains(_obj))
                 {
-                    // _detail goes first because its index is looked up in _detailVec. Removing
-                    // from _detailVec first would make the second IndexOf return -1 and throw.
-                    _detail.RemoveAt(_detailVec.IndexOf(new Vector2(_obj.transform.position.x - 0.5f, _obj.transform.position.y - 0.5f)));
-                    _detailVec.RemoveAt(_detailVec.IndexOf(new Vector2(_obj.transform.position.x - 0.5f, _obj.transform.position.y - 0.5f)));
+                    // The cell is found by the block's own index, not by its position, which may
+                    // be off by float error once parented. _detailVec goes first, while the
+                    // index still holds.
+                    _detailVec.RemoveAt(_detail.IndexOf(_obj));
+                    _detail.Remove(_obj);
                     _obj.transform.parent = null;
 
                     // When the last block is lifted, the next block placed counts as the first
@@ -250,10 +251,9 @@ public class Constructor : MonoBehaviour
             case 1:
                 if(_obj.transform.parent != null && _obj.transform.parent.name == "Constructor")
                 {
-                    // Wheels are found by their exact placed position, which is what SetWheel
-                    // stored.
-                    _wheelDetail.RemoveAt(_wheelDetailVec.IndexOf(_obj.transform.position));
-                    _wheelDetailVec.RemoveAt(_wheelDetailVec.IndexOf(_obj.transform.position));
+                    // Wheels are found by their own index, as blocks are.
+                    _wheelDetailVec.RemoveAt(_wheelDetail.IndexOf(_obj));
+                    _wheelDetail.Remove(_obj);
                     _obj.transform.parent = null;
                 }
                 break;

@@ -35,7 +35,7 @@ public class Crusher : MonoBehaviour
     {
         // Only one object can be crushed at a time.
         if (enabled) return;
-        var _col = Physics2D.OverlapBoxAll((Vector2) transform.position + _cc.offset, Vector2.one * 0.15f, transform.rotation.z);
+        var _col = Physics2D.OverlapBoxAll((Vector2) transform.position + _cc.offset, Vector2.one * 0.15f, transform.eulerAngles.z);
 
         foreach (Collider2D col in _col)
         {

@@ -80,7 +80,7 @@ public class DayManager : MonoBehaviour
         Color col = _sky.color; //Небо
         // Sine maps the sun height to 0..1; the 0.2 floor keeps nights dim, not black, unless the
         // distance limit is lower.
-        col.a = Mathf.Clamp((Mathf.Sin((_angle + 90) * Mathf.Deg2Rad) + 1) / 2, 0.2f, dist); //Чем ближе к ночи, тем более блёклый цвет
+        col.a = Mathf.Clamp((Mathf.Sin((_angle + 90) * Mathf.Deg2Rad) + 1) / 2, Mathf.Min(0.2f, dist), dist); //Чем ближе к ночи, тем более блёклый цвет
         _sky.color = col; //Подгрузка ранее измененных данных о неба в само небо
 
         _light.intensity = col.a; //Значение света такое же какое и значение яркости неба

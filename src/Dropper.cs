@@ -43,15 +43,15 @@ public class Dropper : MonoBehaviour
                 break;
         }
 
-        // Exact angle comparisons; a rotation other than 0, 90, 180 or 270 finds no chest and no
-        // pipes.
-        if (transform.localEulerAngles.z == 0)
+        // The angle is rounded to whole degrees; a rotation other than 0, 90, 180 or 270 finds no
+        // chest and no pipes.
+        if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 0)
             FindBlock(0, +1);
-        else if (transform.localEulerAngles.z == 90)
+        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 90)
             FindBlock(-1, 0);
-        else if (transform.localEulerAngles.z == 180)
+        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 180)
             FindBlock(0, -1);
-        else if (transform.localEulerAngles.z == 270)
+        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 270)
             FindBlock(1, 0);
 
         CreateMussle();
@@ -90,7 +90,7 @@ public class Dropper : MonoBehaviour
         {
             case 0:
                 // Spraying works only with the dropper upright in its parent.
-                if (transform.localEulerAngles.z == 0)
+                if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 0)
                     SprayActive();
                 break;
             case 1:
@@ -117,13 +117,13 @@ public class Dropper : MonoBehaviour
         _power = 0;
 
         // Pipes are counted on the firing side, opposite the chest.
-        if (transform.localEulerAngles.z == 0)
+        if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 0)
             FindPipe(0, -1);
-        else if (transform.localEulerAngles.z == 90)
+        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 90)
             FindPipe(1, 0);
-        else if (transform.localEulerAngles.z == 180)
+        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 180)
             FindPipe(0, +1);
-        else if (transform.localEulerAngles.z == 270)
+        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 270)
             FindPipe(-1, 0);
     }
 
@@ -203,9 +203,9 @@ public class Dropper : MonoBehaviour
 
     private void SprayActive()
     {
-        Vector2 _check = new Vector2(transform.position.x, transform.position.y + 1);
+        Vector2 _check = transform.position + transform.up;
         // Looks for a filled paint pot in the cell directly above the dropper.
-        Collider2D[] _coll = Physics2D.OverlapBoxAll(_check, Vector2.one * 0.9f, transform.rotation.z);
+        Collider2D[] _coll = Physics2D.OverlapBoxAll(_check, Vector2.one * 0.9f, transform.eulerAngles.z);
 
         foreach(Collider2D _c in _coll)
         {
@@ -221,7 +221,7 @@ public class Dropper : MonoBehaviour
     {
         // Only a BarMaker within 5 units below on the device layer receives the paint; particles
         // play even when nothing is hit.
-        RaycastHit2D _find = Physics2D.Raycast(transform.position, Vector2.down, 5, _layerDevice);
+        RaycastHit2D _find = Physics2D.Raycast(transform.position, -transform.up, 5, _layerDevice);
 
         if (_find)
         {
@@ -245,5 +245,6 @@ public class Dropper : MonoBehaviour
         _mode = 0;
         _power = 0;
         _currentChest = null;
+        obj = null;
     }
 }

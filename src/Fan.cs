@@ -55,7 +55,7 @@ public class Fan : MonoBehaviour
         // Sample point is one unit ahead of the fan at its world angle + 90, the opposite direction
         // of the self-thrust.
         Vector2 _check = new Vector2(transform.position.x + Mathf.Cos(0.0174533f * (transform.eulerAngles.z + 90)), transform.position.y + Mathf.Sin(0.0174533f * (transform.eulerAngles.z + 90)));
-        Collider2D[] _coll = Physics2D.OverlapBoxAll(_check, new Vector2(0.5f, 0.97f), transform.rotation.z);
+        Collider2D[] _coll = Physics2D.OverlapBoxAll(_check, new Vector2(0.5f, 0.97f), transform.eulerAngles.z);
         foreach (Collider2D _c in _coll)
         {
             Rigidbody2D _rbClone = _c.GetComponent<Rigidbody2D>();
@@ -90,7 +90,7 @@ public class Fan : MonoBehaviour
 
     private bool CheckEnergy()
     {
-        Collider2D[] _coll = Physics2D.OverlapBoxAll(transform.position, Vector2.one * 1.25f, transform.rotation.z);
+        Collider2D[] _coll = Physics2D.OverlapBoxAll(transform.position, Vector2.one * 1.25f, transform.eulerAngles.z);
 
         foreach (Collider2D _c in _coll)
         {

@@ -24,7 +24,7 @@ public class Fire : MonoBehaviour
         {
             yield return new WaitForSeconds(0.5f);
             // Every half second, affects a box about two units tall above the fire.
-            foreach (var _coll in Physics2D.OverlapBoxAll(new Vector2(transform.position.x, transform.position.y + 1), new  Vector2(1, 1.97f), transform.rotation.z))
+            foreach (var _coll in Physics2D.OverlapBoxAll(new Vector2(transform.position.x, transform.position.y + 1), new  Vector2(1, 1.97f), transform.eulerAngles.z))
             {
                 if (_coll.tag == "Slavik")
                 {

@@ -40,9 +40,8 @@ public class FlintAndSteel : MonoBehaviour
         _fire.transform.position = transform.position;
         _fire.SetActive(true);
         GetComponent<AudioSource>().PlayOneShot(_hit);
-        // Rotation z is the quaternion component, not degrees, so the box angle is only roughly
-        // the item's tilt.
-        Collider2D[] _col = Physics2D.OverlapBoxAll(_point, Vector2.one, transform.rotation.z);
+        // The box is turned by the item's tilt in degrees.
+        Collider2D[] _col = Physics2D.OverlapBoxAll(_point, Vector2.one, transform.eulerAngles.z);
         for (int i = 0; i < _col.Length; i++)
         {
             if (_col[i].tag == "Ground")

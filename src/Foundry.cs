@@ -39,7 +39,7 @@ public class Foundry : MonoBehaviour
         {
             yield return new WaitForSeconds(0.05f);
             // The box is 0.15 units square at _point, so the pot must sit over the pour point.
-            Collider2D[] _find = Physics2D.OverlapBoxAll(new Vector2(_point.position.x,_point.position.y),Vector2.one*0.15f,transform.rotation.z);
+            Collider2D[] _find = Physics2D.OverlapBoxAll(new Vector2(_point.position.x,_point.position.y),Vector2.one*0.15f,transform.eulerAngles.z);
             foreach(Collider2D _option in _find)
             {
                 // Filling stops at 100 units; objects with a Shelf component never take liquid.
@@ -119,8 +119,8 @@ public class Foundry : MonoBehaviour
     }
     public void Cooking()
     {
-        // Needs a full mould, which means _currentDetail was set by CreateDetail.
-        if(_isHotting&&_container==100)
+        // Needs a full mould whose last unit has arrived, so that CreateDetail has set _currentDetail.
+        if(_isHotting&&_container==100&&_currentDetail)
         {
             Color _colorDetail = _currentDetail.GetComponent<SpriteRenderer>().color;
             // Each call adds 0.1 alpha, so ten calls reveal the part.

@@ -19,7 +19,7 @@ public class Foundry3 : MonoBehaviour
         {
             yield return new WaitForSeconds(0.025f);
             // The pot check uses a fixed world point, not this object's position.
-            var _collider = Physics2D.OverlapBoxAll(new Vector2(15.8f,73.9f), Vector2.one * 0.13f, transform.rotation.z);
+            var _collider = Physics2D.OverlapBoxAll(new Vector2(15.8f,73.9f), Vector2.one * 0.13f, transform.eulerAngles.z);
             foreach (Collider2D _col in _collider)
                 if(_col.name == "Pot")
                     if(_col.GetComponent<Pot3>().KeepWater() == true)

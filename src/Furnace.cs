@@ -71,7 +71,7 @@ public class Furnace : MonoBehaviour
     {
         // Box is 1 by 1.3 around the furnace; Pot, Pan and BarMaker are matched by name, Foundry
         // and Bun by component.
-        foreach (var _obj in  Physics2D.OverlapBoxAll(transform.position,new Vector2(1,1.3f),transform.rotation.z))
+        foreach (var _obj in  Physics2D.OverlapBoxAll(transform.position,new Vector2(1,1.3f),transform.eulerAngles.z))
         {
             if(_obj.name=="Pot")
             {

@@ -48,6 +48,7 @@ public class Furnace3 : MonoBehaviour {
                 Destroy(_fuel);
                 _fuel = null;
                 gameObject.GetComponent<SpriteRenderer>().sprite = _fur1;
+                _par.SetActive(false);
                 active = false;
             }
             // Heating still runs on the tick that used up the fuel.
@@ -55,7 +56,7 @@ public class Furnace3 : MonoBehaviour {
         }
     }
     void Warming() {
-        foreach(Collider2D b in Physics2D.OverlapBoxAll(transform.position, new Vector2(1, 1.3f), transform.rotation.z)) {
+        foreach(Collider2D b in Physics2D.OverlapBoxAll(transform.position, new Vector2(1, 1.3f), transform.eulerAngles.z)) {
             if (b.name == "ClayBrick") {
                 b.GetComponent<ClayBrick>().DoBreak();
             }

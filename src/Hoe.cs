@@ -14,8 +14,9 @@ public class Hoe : MonoBehaviour
     }
     public void OnTriggerEnter2D(Collider2D other)
     {
-        // Only hits faster than 16 units per second count.
-        if(GetComponent<Rigidbody2D>().velocity.magnitude>16)
+        // Only hits faster than 16 units per second count; a hoe shelved on the bed it tilled has
+        // no body and tills no more.
+        if(GetComponent<Rigidbody2D>()&&GetComponent<Rigidbody2D>().velocity.magnitude>16)
         {
             if(other.tag=="Ground")
             {

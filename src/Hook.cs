@@ -306,19 +306,19 @@ public class Hook : MonoBehaviour
             if(_test.Count == 0)
             {
                 // The Hammer or Table only has to be in the box; it is not consumed. If it is
-                // missing, the method returns false at once and later recipes are not tried.
+                // missing, the next recipe is tried.
                 if(_craft[i]._isHammer)
                 {
                     if(!CheckHammer(coll, "Hammer"))
                     {                                         
-                        return false;
+                        continue;
                     }
                 }
 
                 if(_craft[i]._isTable)
                 {   if(!CheckHammer(coll, "Table"))
                     {                                          
-                        return false;
+                        continue;
                     }
                 }   
             

@@ -83,7 +83,7 @@ public class Lever : MonoBehaviour
                 break;
         }
         // Поиск блока, на который направлен рычаг
-        switch (transform.localEulerAngles.z)
+        switch (Mathf.RoundToInt(transform.localEulerAngles.z) % 360)
         {
             case 0:
                 FindBlock(0, -1);

@@ -32,8 +32,9 @@ public class Pickaxe : MonoBehaviour
             if(other.tag=="Tree"||other.tag=="Detail")
             {
                 GetComponent<Rigidbody2D>().velocity=Vector2.zero;
-                other.transform.parent.gameObject.AddComponent<FixedJoint2D>().connectedBody=GetComponent<Rigidbody2D>();
-                other.transform.parent.gameObject.GetComponent<FixedJoint2D>().breakForce=300;
+                FixedJoint2D _joint=other.transform.parent.gameObject.AddComponent<FixedJoint2D>();
+                _joint.connectedBody=GetComponent<Rigidbody2D>();
+                _joint.breakForce=300;
             }
             else if(CheckBlock(other.gameObject.name))
             {

@@ -40,7 +40,7 @@ public class Pig : MonoBehaviour
         float y = _vec.y - transform.position.y;
 
         // The eye offset is clamped to ±0.05 on each axis.
-        _eyes.transform.localPosition = new Vector2(Mathf.Clamp(x / Vector2.Distance(Vector2.zero, _vec), -0.05f, 0.05f), Mathf.Clamp(y / Vector2.Distance(Vector2.zero, _vec), -0.05f, 0.05f));
+        _eyes.transform.localPosition = new Vector2(Mathf.Clamp(x / Vector2.Distance(transform.position, _vec), -0.05f, 0.05f), Mathf.Clamp(y / Vector2.Distance(transform.position, _vec), -0.05f, 0.05f));
     }
 
     IEnumerator Life()

@@ -283,7 +283,7 @@ public class Pot : MonoBehaviour
     bool FindOre()
     {
         // Scans a 0.95 by 0.3 strip just under the pot centre; objects match by name.
-        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position-Vector3.up*0.3f,new Vector2(0.95f,0.3f),transform.rotation.z);
+        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position-Vector3.up*0.3f,new Vector2(0.95f,0.3f),transform.eulerAngles.z);
         foreach(Collider2D _area in _find)
         {
             foreach(ItemClass _object in _orePass)
@@ -299,7 +299,7 @@ public class Pot : MonoBehaviour
     }
     bool FindItem()
     {
-        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position-Vector3.up*0.3f,new Vector2(0.95f,0.3f),transform.rotation.z);
+        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position-Vector3.up*0.3f,new Vector2(0.95f,0.3f),transform.eulerAngles.z);
         foreach(Collider2D _area in _find)
         {
             for(int i = 0;i<_itemPass.Length;i++)
@@ -323,7 +323,7 @@ public class Pot : MonoBehaviour
     }
     bool FindBlock()
     {
-        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position,Vector2.one*0.5f,transform.rotation.z);
+        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position,Vector2.one*0.5f,transform.eulerAngles.z);
         foreach(Collider2D _area in _find)
         {
             foreach(BlockClass _check in _blockPass)
@@ -411,6 +411,10 @@ public class Pot : MonoBehaviour
             _index=0;
             _mixed.enabled = false;
             _water.gameObject.SetActive(false);
+            // A recipe drained before it was finished is dropped, so the pot takes a new one.
+            _receptClass = null;
+            _currentRecept.Clear();
+            _recept.enabled = false;
         }
     }
     IEnumerator BlockMaker()
@@ -437,7 +441,7 @@ public class Pot : MonoBehaviour
     }
     void Mix(int _poonSpeed)
     {
-        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position,Vector2.one*0.9f,transform.rotation.z);
+        Collider2D[] _find = Physics2D.OverlapBoxAll(transform.position,Vector2.one*0.9f,transform.eulerAngles.z);
         foreach(Collider2D _area in _find)
         {
             if(_area.name=="Spoon")

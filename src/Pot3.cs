@@ -43,9 +43,8 @@ public class Pot3 : MonoBehaviour
     //Найти компонент при пустом котле
     private void FindComponent() 
     {
-        // Probes a 0.95 by 0.3 box just below the centre. Note that rotation.z is a quaternion
-        // component, not an angle in degrees.
-        Collider2D[] collider = Physics2D.OverlapBoxAll(transform.position - Vector3.up * 0.3f, new Vector2(0.95f, 0.3f), transform.rotation.z);
+        // Probes a 0.95 by 0.3 box just below the centre, turned with the cauldron.
+        Collider2D[] collider = Physics2D.OverlapBoxAll(transform.position - Vector3.up * 0.3f, new Vector2(0.95f, 0.3f), transform.eulerAngles.z);
         foreach (Collider2D col in collider) 
         {
             // Only objects whose name is listed in _orePass count as ore.
@@ -114,7 +113,7 @@ public class Pot3 : MonoBehaviour
         }
         
         //Добавить компонент при его наличии
-        Collider2D[] collider = Physics2D.OverlapBoxAll(transform.position - Vector3.up * 0.3f, new Vector2(0.95f, 0.3f), transform.rotation.z);
+        Collider2D[] collider = Physics2D.OverlapBoxAll(transform.position - Vector3.up * 0.3f, new Vector2(0.95f, 0.3f), transform.eulerAngles.z);
         foreach (Collider2D col in collider) 
         {
             if (System.Array.IndexOf(_orePass, col.name) >= 0)

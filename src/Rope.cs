@@ -111,21 +111,21 @@ public class Rope : MonoBehaviour
             return;
         } 
 
-        // Ends without their own body use their parent's body; if neither has one, no joint is
-        // made.
+        // Ends without their own body use their parent's body; if neither has one (or an end has
+        // no parent), no joint is made.
         if(_first.GetComponent<Rigidbody2D>() && _second.GetComponent<Rigidbody2D>())
         {
            CreateJoint(_first.gameObject,_second.gameObject);
         }
-        else if(_first.GetComponent<Rigidbody2D>() && _second.GetComponent<Rigidbody2D>()==null &&_second.transform.parent.gameObject.GetComponent<Rigidbody2D>())
+        else if(_first.GetComponent<Rigidbody2D>() && _second.GetComponent<Rigidbody2D>()==null &&_second.transform.parent &&_second.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {
                     CreateJoint(_first.gameObject,_second.transform.parent.gameObject);
            }
-           else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>() &&_first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
+           else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>() &&_first.transform.parent &&_first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {
                     CreateJoint(_first.transform.parent.gameObject,_second.gameObject);
            }
-           else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>()==null && _second.transform.parent.gameObject.GetComponent<Rigidbody2D>() && _first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
+           else if(_first.GetComponent<Rigidbody2D>()==null && _second.GetComponent<Rigidbody2D>()==null && _second.transform.parent && _first.transform.parent && _second.transform.parent.gameObject.GetComponent<Rigidbody2D>() && _first.transform.parent.gameObject.GetComponent<Rigidbody2D>())
            {
                             CreateJoint(_first.transform.parent.gameObject,_second.transform.parent.gameObject);
            }

@@ -19,7 +19,7 @@ public class SawBlock : MonoBehaviour
 
     public void Activation()
     {
-        Collider2D[] _coll = Physics2D.OverlapBoxAll(_point.position, new Vector2(0.3f, 0.7f), _point.rotation.z);
+        Collider2D[] _coll = Physics2D.OverlapBoxAll(_point.position, new Vector2(0.3f, 0.7f), _point.eulerAngles.z);
 
         foreach(Collider2D _c in _coll)
         {

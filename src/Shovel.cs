@@ -32,8 +32,9 @@ public class Shovel : MonoBehaviour
                 GetComponent<Rigidbody2D>().velocity = Vector2.zero;
               // Trees and details are pinned to the shovel through a joint on their parent, which
               // gives way above a force of 300.
-              other.transform.parent.gameObject.AddComponent<FixedJoint2D>().connectedBody = GetComponent<Rigidbody2D>();
-                other.transform.parent.gameObject.GetComponent<FixedJoint2D>().breakForce = 300;
+                FixedJoint2D _joint = other.transform.parent.gameObject.AddComponent<FixedJoint2D>();
+                _joint.connectedBody = GetComponent<Rigidbody2D>();
+                _joint.breakForce = 300;
             }
             else 
             {

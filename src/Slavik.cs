@@ -307,7 +307,7 @@ public class Slavik : MonoBehaviour
 
         float dx = _mouse.x - _eyes.transform.position.x;
         float dy = _mouse.y - _eyes.transform.position.y;
-        float distance =  Vector2.Distance(Vector2.zero,_mouse);
+        float distance =  Vector2.Distance(_eyes.transform.position,_mouse);
         
         // Offsets the eyes toward the cursor. Each axis is clamped to 0.04 local units, and x is
         // multiplied by _rever because the whole transform is mirrored.

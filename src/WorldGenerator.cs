@@ -16,7 +16,7 @@ public class WorldGenerator : MonoBehaviour
     public TechClass[] _tech;
     public bool _newWorld;
     public Material _material;
-    public int _worldSize=50;
+    public int _worldSize=100;
 
     void Start()
     {
@@ -183,8 +183,7 @@ public class WorldGenerator : MonoBehaviour
         // as (y, i).
         for (int y = 1; y < _worldSize-1; y++)
         {
-            // The surface height is 50 to 90 rows; on a 50-wide map, rows past the top are written
-            // out of range.
+            // The surface height is 50 to 90 rows, so the map must be more than 90 rows high.
             float _surface = (Mathf.PerlinNoise((y + _seed) * 0.1f, _seed * 0.1f) * 40) + 50;
             for(int i = 1; i < _surface; i++)
             {

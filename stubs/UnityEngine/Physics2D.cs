@@ -266,9 +266,12 @@ namespace UnityEngine
             return tmin;
         }
 
+        /// <summary>A box turned by angle degrees is taken as its axis-aligned bounds, as colliders are.</summary>
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
-            return InMask(layerMask).Where(c => c.OverlapsBox(point, size / 2)).ToArray();
+            float a = angle * Mathf.Deg2Rad, c = Math.Abs(Mathf.Cos(a)), n = Math.Abs(Mathf.Sin(a));
+            Vector2 e = new Vector2(c * size.x + n * size.y, n * size.x + c * size.y) / 2;
+            return InMask(layerMask).Where(col => col.OverlapsBox(point, e)).ToArray();
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
