@@ -31,13 +31,12 @@ public class J01WorldTests : SceneTest
         items._saveItem.Add(apple);
     }
 
-    /// <summary>"Terrain" with a WorldGenerator of size 100: deep, soil, top, one ore, one tree kind.</summary>
+    /// <summary>"Terrain" with a WorldGenerator of the default size: deep, soil, top, one ore, one tree kind.</summary>
     private void Generator()
     {
         terrain = save._terrain = Terrain();
         WorldGenerator world = terrain.gameObject.AddComponent<WorldGenerator>();
         world._terrain = terrain;
-        world._worldSize = 100;
         BlockClass iron = Block("Iron", new Color(0.8f, 0.5f, 0.3f));
         iron._freq = 0.2f;
         iron._height = 40;
@@ -126,6 +125,8 @@ public class J01WorldTests : SceneTest
         Assert.All(terrain._blocks, b => Assert.Same(b, terrain.CheckBlock(Cell(b).x, Cell(b).y)));
         Assert.Equal(new[] { "Dirt", "Grass", "Iron", "Stone" }, terrain._blocks.Select(b => b.name).Distinct().OrderBy(n => n));
         Assert.All(terrain._blocks.Where(b => b.name == "Iron"), b => Assert.InRange(Cell(b).y, 0, 41));
+        // The default map is high enough for the surface (rows 50 to 90).
+        Assert.Contains(terrain._blocks, b => b.name == "Grass" && Cell(b).y >= 50);
         // Caves leave holes below the lowest surface (row 50); a tree's cells (no block class of
         // their colour: the deep block) stand on the soil its cell turned into.
         Assert.Contains(Enumerable.Range(1, 98 * 48), i => terrain.CheckBlock(1 + i % 98, 1 + i / 98) == null);

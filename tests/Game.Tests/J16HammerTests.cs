@@ -6,10 +6,11 @@ public class J16HammerTests : HandScene
     [Fact]
     public void HammerTakesATechBlockOutAndWritesACarriedBlockIntoAFreeCell()
     {
-        Ground(Land, "Dirt", 2, 0);
+        Ground(Land, "Dirt", 4, 0);
         GameObject pipe = Ground(Land, "Pipe", 3, 0);
-        Lever lever = Ground(Land, "Lever", 4, 0).AddComponent<Lever>();
-        lever.transform.localEulerAngles = new Vector3(0, 0, 270);
+        Lever lever = Ground(Land, "Lever", 2, 0).AddComponent<Lever>();
+        // Turned three times by F (-90 each), held as a rotation that reads back 89.99999 degrees.
+        lever.transform.localRotation = Quaternion.Euler(0, 0, -90) * Quaternion.Euler(0, 0, -90) * Quaternion.Euler(0, 0, -90);
         Land.enabled = true;
         GameObject hammer = Body("Hammer", new Vector2(0, 5));
         Use(hammer);
@@ -19,8 +20,8 @@ public class J16HammerTests : HandScene
         Click(pipe.transform.position);
         Assert.True(pipe == null);
         Assert.Null(Land.CheckBlock(3, 0));
-        Click(new Vector2(2.5f, 0.5f));
-        Assert.NotNull(Land.CheckBlock(2, 0));
+        Click(new Vector2(4.5f, 0.5f));
+        Assert.NotNull(Land.CheckBlock(4, 0));
 
         GameObject brick = Body("Fan", new Vector2(6, 6));
         brick.tag = "Block";

@@ -30,6 +30,10 @@ public class J17ConstructorTests : HandScene
         Place(new Vector2(6, 8), new Vector2(12.6f, 3.2f));
         Assert.Equal(new Vector3(13.5f, 3.5f, 0), second.transform.position);
         Assert.Same(Constructor.transform, wheel.transform.parent);
+        // A loose block whose rounded cell is a placed one is picked up, not lifted out of the lists.
+        GameObject loose = Body("Plank", new Vector2(13.9f, 3.9f));
+        loose.tag = "Block";
+        Click(new Vector2(14.2f, 4.2f));
 
         Host.Tap(KeyCode.Escape);
         Ship ship = first.transform.parent.GetComponent<Ship>();
@@ -40,6 +44,7 @@ public class J17ConstructorTests : HandScene
         Assert.Equal(3, ship.GetComponent<Rigidbody2D>().mass);
         Assert.Same(ship.GetComponent<Rigidbody2D>(), wheel.GetComponent<HingeJoint2D>().connectedBody);
         Assert.True(Cursor.enabled);
+        Assert.Equal((null, RigidbodyType2D.Dynamic), (loose.transform.parent, loose.GetComponent<Rigidbody2D>().bodyType));
 
         // Pushed, the ship moves and carries its wheel along.
         Vector3 shipAt = ship.transform.position, wheelAt = wheel.transform.position;

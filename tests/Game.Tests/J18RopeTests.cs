@@ -35,6 +35,17 @@ public class J18RopeTests : HandScene
         Assert.Same(post.GetComponent<Rigidbody2D>(), frame.GetComponent<DistanceJoint2D>().connectedBody);
         Assert.True(frame.GetComponent<DistanceJoint2D>().anchor == new Vector2(0.2f, 1));
 
+        // A second end with neither a body nor a parent ties nothing; the mode closes and the anchors go.
+        GameObject sign = Make("Sign", typeof(BoxCollider2D));
+        sign.transform.position = new Vector2(6, 11);
+        int anchors = post.transform.childCount;
+        Use(Body("Rope", new Vector2(0, 5)));
+        Click(post.transform.position);
+        Click(sign.transform.position);
+        Host.Frame();
+        Assert.False(RopeMode.enabled);
+        Assert.Equal((0, anchors), (sign.transform.childCount, post.transform.childCount));
+
         GameObject trap = Make("Trap", typeof(BoxCollider2D), typeof(Trap));
         trap.transform.position = new Vector2(10.5f, 0.5f);
         Land.WriteBlock(trap);

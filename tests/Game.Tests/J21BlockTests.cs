@@ -151,12 +151,13 @@ public class J21BlockTests : BlockSceneTest
         Hit(breakTool, b, Vector2.up);
         Assert.Equal("Crack6", Crack(b));
 
-        // Drill and saw, as the engine drives them.
+        // Drill and saw, as the engine drives them; the saw turned on its side reaches the block beside it.
         Drill drill = Make("Drill", typeof(AudioSource)).AddComponent<Drill>();
         SawBlock saw = Make("SawBlock", typeof(AudioSource)).AddComponent<SawBlock>();
         (drill._canBreak, drill._point, saw._canBreak, saw._canRepair, saw._point) = (new[] { dirt }, drill.transform, new[] { dirt }, new BlockClass[0], saw.transform);
         drill.transform.position = c.transform.position + Vector3.up * 0.6f;
-        saw.transform.position = d.transform.position + Vector3.up * 0.6f;
+        saw.transform.position = d.transform.position + Vector3.right * 0.75f;
+        saw.transform.eulerAngles = new Vector3(0, 0, 90);
         Host.Frame();
         drill.Activation();
         saw.Activation();
@@ -200,5 +201,17 @@ public class J21BlockTests : BlockSceneTest
         terrain.DeleteBlock(stone);
         Host.Frames(2);
         Assert.False(pickaxe.GetComponent<FixedJoint2D>() || shovel.GetComponent<FixedJoint2D>());
+
+        // A part pinned by one fast tool is pinned again by the next; each joint gives way at 300.
+        GameObject frame = Body("Frame", new Vector2(40.5f, 5.5f)), part = Make("Wheel", typeof(BoxCollider2D));
+        (part.tag, part.transform.parent, part.transform.position) = ("Detail", frame.transform, frame.transform.position);
+        Hit(Breaker<Pickaxe>("Pickaxe", dirt), part, Vector2.up);
+        Hit(Breaker<Shovel>("Shovel", dirt), part, Vector2.left);
+        Hit(Breaker<Pickaxe>("Pickaxe", dirt), part, Vector2.right);
+        for (int i = 0; i < 3; i++, Host.Frame())
+        {
+            Assert.Equal(300, frame.GetComponent<FixedJoint2D>().breakForce);
+            Object.Destroy(frame.GetComponent<FixedJoint2D>());
+        }
     }
 }

@@ -77,5 +77,17 @@ public class J26KitchenTests : KitchenTest
         Assert.Equal(110, villager._slavik._hp);
         Assert.Equal(new[] { 2f, 2f }, villager._slavik.forces);
         Assert.False(syringe._sp.enabled);
+
+        // Drained by three more bottles before its ingredients came, the second pot drops its recipe and takes a new one.
+        for (int i = 0; i < 3; i++)
+        {
+            Bottle(new Vector2(6, 3), null).GetComponent<Rigidbody2D>().velocity = new Vector2(0, -10);
+            Host.Frames(12);
+        }
+        Assert.Equal((0, 0f, false), (second._type, second._water.localScale.y, second._recept.enabled));
+        note.transform.position = new Vector2(9, 0);
+        note.KeepNote();
+        Carry(GameObject.Find("Recept"), second.transform.position);
+        Assert.Equal((2, 2), (second._type, second._currentRecept.Count));
     }
 }

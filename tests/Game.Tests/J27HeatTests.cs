@@ -26,8 +26,12 @@ public class J27HeatTests : KitchenTest
 
         // The oven (Furnace3) under a pan with a bun; a clay brick inside.
         Furnace3 oven = Furnace<Furnace3>("Furnace3", new Vector2(5, 0));
-        Make("Pan", typeof(BoxCollider2D), typeof(Pan)).transform.position = new Vector2(5, 0.6f);
-        Bun bun = Item("Bun", new Vector2(5, 0.6f), typeof(Bun)).GetComponent<Bun>();
+        // The pan stands on its side, so its strip reaches up to a small bun above its centre.
+        GameObject pan = Make("Pan", typeof(BoxCollider2D), typeof(Pan));
+        pan.transform.position = new Vector2(5, 0.6f);
+        pan.transform.eulerAngles = new Vector3(0, 0, 90);
+        Bun bun = Item("Bun", new Vector2(5, 1), typeof(Bun)).GetComponent<Bun>();
+        bun.transform.localScale = Vector2.one * 0.2f;
         bun._newTex = Sprite(bun.gameObject, "RoastedBun");
         bun._newTex.color = Color.clear;
         bun._index = 0.1f;

@@ -74,7 +74,12 @@ public class J28CastingTests : KitchenTest
 
         // The full pot hooked over the mould's point pours a hundred drops; the cast fades in with the heat.
         Click(pot.transform.position);
-        DragTo(o + new Vector2(-1, 0.9f), 350);
+        DragTo(o + new Vector2(-1, 0.9f), 0);
+        // A furnace tick while the hundredth drop still falls finds no cast yet to fade in.
+        int frames = 0;
+        for (; frames < 350 && foundry._container < 100; frames++) Host.Frame();
+        foundry.Cooking();
+        Host.Frames(350 - frames);
         LetGo(pot.gameObject);
         GameObject sword = foundry._currentDetail;
         Assert.Equal("HotSword", sword.name);
