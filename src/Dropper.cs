@@ -22,6 +22,9 @@ public class Dropper : MonoBehaviour
     private GameObject obj;
     public GameObject _par;
 
+    // The turn in the parent, rounded to whole degrees.
+    private int _angle => Mathf.RoundToInt(transform.localEulerAngles.z) % 360;
+
     public void Settings()
     {
         // Clears the previous chest and mode so a dropper moved away from its chest falls back to
@@ -43,15 +46,14 @@ public class Dropper : MonoBehaviour
                 break;
         }
 
-        // The angle is rounded to whole degrees; a rotation other than 0, 90, 180 or 270 finds no
-        // chest and no pipes.
-        if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 0)
+        // A rotation other than 0, 90, 180 or 270 finds no chest and no pipes.
+        if (_angle == 0)
             FindBlock(0, +1);
-        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 90)
+        else if (_angle == 90)
             FindBlock(-1, 0);
-        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 180)
+        else if (_angle == 180)
             FindBlock(0, -1);
-        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 270)
+        else if (_angle == 270)
             FindBlock(1, 0);
 
         CreateMussle();
@@ -90,7 +92,7 @@ public class Dropper : MonoBehaviour
         {
             case 0:
                 // Spraying works only with the dropper upright in its parent.
-                if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 0)
+                if (_angle == 0)
                     SprayActive();
                 break;
             case 1:
@@ -117,13 +119,13 @@ public class Dropper : MonoBehaviour
         _power = 0;
 
         // Pipes are counted on the firing side, opposite the chest.
-        if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 0)
+        if (_angle == 0)
             FindPipe(0, -1);
-        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 90)
+        else if (_angle == 90)
             FindPipe(1, 0);
-        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 180)
+        else if (_angle == 180)
             FindPipe(0, +1);
-        else if (Mathf.RoundToInt(transform.localEulerAngles.z) % 360 == 270)
+        else if (_angle == 270)
             FindPipe(-1, 0);
     }
 

@@ -104,11 +104,16 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                float hx = Math.Abs(LocalSize.x * s.x) / 2, hy = Math.Abs(LocalSize.y * s.y) / 2;
-                float a = transform.eulerAngles.z * Mathf.Deg2Rad;
-                float c = Math.Abs(Mathf.Cos(a)), n = Math.Abs(Mathf.Sin(a));
-                return new Vector2(c * hx + n * hy, n * hx + c * hy);
+                return Bounds(new Vector2(Math.Abs(LocalSize.x * s.x) / 2, Math.Abs(LocalSize.y * s.y) / 2), transform.eulerAngles.z);
             }
+        }
+
+        /// <summary>Half extents of the axis-aligned bounds of a box with half extents h turned by degrees.</summary>
+        internal static Vector2 Bounds(Vector2 h, float degrees)
+        {
+            float a = degrees * Mathf.Deg2Rad;
+            float c = Math.Abs(Mathf.Cos(a)), n = Math.Abs(Mathf.Sin(a));
+            return new Vector2(c * h.x + n * h.y, n * h.x + c * h.y);
         }
 
         internal virtual float Radius => -1;
@@ -269,9 +274,8 @@ namespace UnityEngine
         /// <summary>A box turned by angle degrees is taken as its axis-aligned bounds, as colliders are.</summary>
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
-            float a = angle * Mathf.Deg2Rad, c = Math.Abs(Mathf.Cos(a)), n = Math.Abs(Mathf.Sin(a));
-            Vector2 e = new Vector2(c * size.x + n * size.y, n * size.x + c * size.y) / 2;
-            return InMask(layerMask).Where(col => col.OverlapsBox(point, e)).ToArray();
+            Vector2 e = Collider2D.Bounds(size / 2, angle);
+            return InMask(layerMask).Where(c => c.OverlapsBox(point, e)).ToArray();
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
