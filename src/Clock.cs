@@ -93,7 +93,6 @@ public class Clock : MonoBehaviour
         // The displayed values are reloaded from the file; the running ticks are kept.
         int[] _running = { _sec, _min, _hour, _day };
         Settings();
-        string textStats = _sec + " секунд/n/r" + _min + " минут/n/r" + _hour + " часов/n/r" + _day + " дней";
         _statistics.text = string.Format("{0} секунд\r\n{1} минут\r\n{2} часов\r\n{3} дней", _sec, _min, _hour, _day);
         _sec = _running[0]; _min = _running[1]; _hour = _running[2]; _day = _running[3];
     }
