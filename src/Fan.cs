@@ -19,8 +19,7 @@ public class Fan : MonoBehaviour
 
     public void Settings()
     {
-        string _n = transform.parent.name;
-        switch (_n)
+        switch (transform.parent.name)
         {
             case "Ship":
                 _ship = transform.parent.GetComponent<Rigidbody2D>();
