@@ -283,15 +283,15 @@ public class GardenBed : MonoBehaviour
     private void CreateReeds() 
     {
         // One piece per grown segment, from the bed upward.
-        for(int a = 0; a < _currentHeight; a++) 
+        for(int i = 0; i < _currentHeight; i++) 
         {
             GameObject _fruit = Instantiate(_garden._fruit);
-            _fruit.transform.position = new Vector2(transform.position.x, transform.position.y + a);
+            _fruit.transform.position = new Vector2(transform.position.x, transform.position.y + i);
             _fruit.name = _garden._fruit.name;
         }
-        for (int b = 0; b < transform.childCount; b++) 
+        for (int i = 0; i < transform.childCount; i++) 
         {
-            _terrainGenerator.DeleteBlockInfo(transform.GetChild(b).gameObject);
+            _terrainGenerator.DeleteBlockInfo(transform.GetChild(i).gameObject);
         }
     }
 }
