@@ -273,21 +273,21 @@ public class Hook : MonoBehaviour
         for(int i = 0; i < _craft.Length; i++)
         {           
             index = 0;
-            List<string> _test = new List<string>();
+            List<string> _missing = new List<string>();
 
             foreach (var item in _craft[i]._currentCraft)
             {
-                _test.Add(item);
+                _missing.Add(item);
             }
         
-            List<Collider2D>_llT = new List<Collider2D>();
+            List<Collider2D>_found = new List<Collider2D>();
             
             
             for(int j = 0; j < coll.Length; j ++)
             {
-                for(int m = 0; m < _test.Count; m++)
+                for(int m = 0; m < _missing.Count; m++)
                 {
-                    if(_test[m] == coll[j].name)
+                    if(_missing[m] == coll[j].name)
                     {
                      if(coll[j].GetComponent<Hot>())
                         {
@@ -296,14 +296,14 @@ public class Hook : MonoBehaviour
                         }                      
                         // Each collider uses up at most one ingredient, so a name listed twice
                         // needs two separate objects.
-                        _test.RemoveAt(m);
-                        _llT.Add(coll[j]);                                       
+                        _missing.RemoveAt(m);
+                        _found.Add(coll[j]);                                       
                         break;
                     }                
                 }                      
             }
 
-            if(_test.Count == 0)
+            if(_missing.Count == 0)
             {
                 // The Hammer or Table only has to be in the box; it is not consumed. If it is
                 // missing, the next recipe is tried.
@@ -324,10 +324,10 @@ public class Hook : MonoBehaviour
             
                 // The held object may be one of the ingredients. It is then destroyed at the end
                 // of the frame, and Update disables the hook.
-                while(_llT.Count > 0)
+                while(_found.Count > 0)
                 {                
-                    Destroy(_llT[0].gameObject);
-                    _llT.RemoveAt(0);                     
+                    Destroy(_found[0].gameObject);
+                    _found.RemoveAt(0);                     
                 }                    
                 CreateCraft(i);                           
                 return true;
