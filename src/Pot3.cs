@@ -64,16 +64,16 @@ public class Pot3 : MonoBehaviour
     {
         // Slots fill in order. When all five are taken the ore is left alone and stays loose in
         // the world.
-        for (int b = 0;  b < 5; b++) 
+        for (int i = 0;  i < 5; i++) 
         {
-            if (_oresComplect[b] == null)
+            if (_oresComplect[i] == null)
             {
                 // Removing the body and collider stops the ore from falling or being found again
                 // by the overlap probe.
                 Destroy(ore.GetComponent<Rigidbody2D>());
                 Destroy(ore.GetComponent<PolygonCollider2D>());
                 ore.transform.parent = transform;
-                _oresComplect[b] = ore;
+                _oresComplect[i] = ore;
                 return;
             }
         }
@@ -83,20 +83,20 @@ public class Pot3 : MonoBehaviour
     {
         // Melts at most one ore per call, resuming at iteration, so repeated calls cycle through
         // the slots round-robin.
-        for (int a = iteration; a < 5; a++) 
+        for (int i = iteration; i < 5; i++) 
         {
-            if (_oresComplect[a] != null)
+            if (_oresComplect[i] != null)
             {
-                if (_oresComplect[a].name != "Null")
+                if (_oresComplect[i].name != "Null")
                 {
                     // Rounding to one decimal keeps the repeated 0.2 steps exact, so the == 0 test
                     // below can match: 1.0 reaches 0 after five steps.
-                    _oresComplect[a].transform.localScale = new Vector2((float)System.Math.Round(_oresComplect[a].transform.localScale.x - 0.2f, 1), (float)System.Math.Round(_oresComplect[a].transform.localScale.y - 0.2f, 1));
-                    if (_oresComplect[a].transform.localScale.x == 0) 
+                    _oresComplect[i].transform.localScale = new Vector2((float)System.Math.Round(_oresComplect[i].transform.localScale.x - 0.2f, 1), (float)System.Math.Round(_oresComplect[i].transform.localScale.y - 0.2f, 1));
+                    if (_oresComplect[i].transform.localScale.x == 0) 
                     {
                         // Renamed rather than destroyed, so the slot stays taken and is skipped
                         // from then on.
-                        _oresComplect[a].name = "Null";
+                        _oresComplect[i].name = "Null";
                     }
                     // Each melt step adds 0.04 of water; 25 steps fill the cauldron to 1.
                     Completion(0.04f, 2);
@@ -123,17 +123,17 @@ public class Pot3 : MonoBehaviour
         }
     }
     //Наполнение котла
-    private void Completion(float index, int num) 
+    private void Completion(float amount, int digits) 
     {
-        // Rounding to num decimals lets the exact == 0 and == 1 tests hit after many small steps.
-        _water.localScale = new Vector2(_water.localScale.x, (float)System.Math.Round(_water.localScale.y + index, num));
+        // Rounding to digits decimals lets the exact == 0 and == 1 tests hit after many small steps.
+        _water.localScale = new Vector2(_water.localScale.x, (float)System.Math.Round(_water.localScale.y + amount, digits));
         if(_water.localScale.y == 0) 
         {
             // Empty: all ore is cleared and the cauldron goes back to waiting (mode 0). Destroy
             // ignores null slots.
-            for (int a = 4; a > -1; a--)
+            for (int i = 4; i > -1; i--)
             {
-                Destroy(_oresComplect[a]);
+                Destroy(_oresComplect[i]);
             }
             _oresComplect = null;
             mode = 0;
