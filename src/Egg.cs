@@ -44,8 +44,7 @@ public class Egg : MonoBehaviour
         // The pot is checked before the egg may be destroyed. An _infinity egg spawns effects but
         // is never used up.
         checkPot();
-        GameObject PAR = Instantiate(_par);
-        PAR.transform.position = transform.position;
+        Instantiate(_par).transform.position = transform.position;
         if(_infinity == false) 
         {
             Destroy(gameObject);
