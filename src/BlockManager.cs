@@ -110,9 +110,9 @@ public class BlockManager : MonoBehaviour
     /// on the first hit, and damage builds up until Breaking returns true.
     /// </summary>
     bool Destroyer(GameObject block, int _index, float _ratio, BlockClass[] _bl){
-        GameObject _break = Instantiate(_breaks);
-        _break.transform.position = block.transform.position;
-        _break.GetComponent<ParticleSystem>().startColor = _bl[_index]._color;
+        GameObject _breakEffect = Instantiate(_breaks);
+        _breakEffect.transform.position = block.transform.position;
+        _breakEffect.GetComponent<ParticleSystem>().startColor = _bl[_index]._color;
         GetComponent<AudioSource>().PlayOneShot(_bl[_index]._break);
 
         if(block.GetComponent<Destroyer>()){
