@@ -52,12 +52,12 @@ public class ItemManager : MonoBehaviour
 
     /// <summary>
     /// Both files hold four-line records: name, x, y and z rotation, in the order SaveManager
-    /// writes them. num counts 0 to 3 within a record. Parsing uses the current culture, as
+    /// writes them. _recordLine counts 0 to 3 within a record. Parsing uses the current culture, as
     /// ToString did when the files were written.
     /// </summary>
     private void Settings()
     {                           
-        int num = 0;
+        int _recordLine = 0;
         GameObject _newObj = null;           
         Vector2 _newVec = Vector2.zero;
 
@@ -66,7 +66,7 @@ public class ItemManager : MonoBehaviour
          while (!sr.EndOfStream)
         {                     
             string _line = sr.ReadLine();         
-            switch(num)
+            switch(_recordLine)
             {
                 case 0:                              
                     // A name must appear in both _saveItem and _item, because CreateItem searches
@@ -79,17 +79,17 @@ public class ItemManager : MonoBehaviour
                             break;                            
                         }
                     }                    
-                    num ++;
+                    _recordLine ++;
                 break;
 
                 case 1:                     
                     _newVec = new Vector2(float.Parse(_line), _newVec.y); 
-                    num ++;             
+                    _recordLine ++;             
                 break;
 
                 case 2:           
                     _newVec = new Vector2(_newVec.x, float.Parse(_line));                                                              
-                    num ++;
+                    _recordLine ++;
                 break;
 
                 case 3:
@@ -107,18 +107,18 @@ public class ItemManager : MonoBehaviour
                     // Cleared so that an unknown name in the next record does not move this object
                     // again.
                     _newObj = null;                   
-                    num = 0;
+                    _recordLine = 0;
                 break;
             }                    
         }
         sr.Close();
 
-        // num carries over from the loop above. It is 0 here only if Scene.txt held whole records.
+        // _recordLine carries over from the loop above. It is 0 here only if Scene.txt held whole records.
         sr = new StreamReader(Application.persistentDataPath + "/Shelves.txt", false);  
          while (!sr.EndOfStream)
         {                     
             string _line = sr.ReadLine();         
-            switch(num)
+            switch(_recordLine)
             {
                 case 0:
             
@@ -130,21 +130,21 @@ public class ItemManager : MonoBehaviour
                             break;
                         }
                     }                  
-                    num ++;
+                    _recordLine ++;
                 break;
 
                 case 1:                     
                     _newVec = new Vector2(float.Parse(_line), _newVec.y); 
-                    num ++;             
+                    _recordLine ++;             
                 break;
 
                 case 2:           
                     _newVec = new Vector2(_newVec.x, float.Parse(_line));                                                                  
-                    num ++;
+                    _recordLine ++;
                 break;
 
                 case 3:
-                    num = 0;
+                    _recordLine = 0;
                    if(_newObj)
                    { 
                     _newObj.transform.position = _newVec;                
