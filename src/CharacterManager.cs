@@ -84,8 +84,7 @@ public class CharacterManager : MonoBehaviour
             }
             else
             {
-                GameObject zom = CreateEnemy(new Vector2(Random.Range(5, 45), 45), null);
-                Slavik slavik = zom.GetComponent<Slavik>();
+                CreateEnemy(new Vector2(Random.Range(5, 45), 45), null);
             }
         }
     }
