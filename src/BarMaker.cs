@@ -24,9 +24,9 @@ public class BarMaker : MonoBehaviour
         {
             // Five ticks are needed per ore: scale 1 drops by 0.2 each tick and rounding to one
             // place lets it hit exactly 0.
-            foreach (var _name in Physics2D.OverlapBoxAll(transform.position, new Vector2(0.5f, 0.5f), transform.eulerAngles.z))
+            foreach (var _col in Physics2D.OverlapBoxAll(transform.position, new Vector2(0.5f, 0.5f), transform.eulerAngles.z))
             {
-                if (CheckItem(_name.gameObject))
+                if (CheckItem(_col.gameObject))
                 {
                     _water.localScale = new Vector2(_water.localScale.x, 0f);
                     return;
@@ -98,14 +98,14 @@ public class BarMaker : MonoBehaviour
     }
     bool CheckItem(GameObject _item)
     {
-        foreach (var _name in _ores)
+        foreach (var _ore in _ores)
         {
-            if (_name.name == _item.name)
+            if (_ore.name == _item.name)
             {
-                _sp.color = _name._waterColor;
-                _sp.name = _name._waterName;
+                _sp.color = _ore._waterColor;
+                _sp.name = _ore._waterName;
                 // The index is stored as five times the melting value; Create divides by 5 again.
-                _index = (_name._melting * 5);
+                _index = (_ore._melting * 5);
                 _sp.enabled = true;
                 _currentItem = _item;
                 // The ore loses physics and is parented so it stays in the mould while shrinking.
