@@ -53,13 +53,13 @@ public class Tree : MonoBehaviour
         sample.name = "Trunk";
         sample.transform.position = new Vector2(vector.x + 0.5f, vector.y + 0.5f);
         sample.AddComponent<Trunk>();
-        int a = 0;
+        int logCount = 0;
         // Collects the run of logs going straight up from the break until the first gap.
         for (;;)
         {
-            if (logV.Contains(new Vector2Int(Mathf.RoundToInt(vector.x), Mathf.RoundToInt(vector.y) + a)))
+            if (logV.Contains(new Vector2Int(Mathf.RoundToInt(vector.x), Mathf.RoundToInt(vector.y) + logCount)))
             {
-                GameObject block = logO[logV.IndexOf(new Vector2(vector.x, vector.y + a))];
+                GameObject block = logO[logV.IndexOf(new Vector2(vector.x, vector.y + logCount))];
                 block.transform.parent = sample.transform;
                 sample.GetComponent<Trunk>().detailInclude(block);
                 block.tag = "Tree";
@@ -69,7 +69,7 @@ public class Tree : MonoBehaviour
                 {
                     block.GetComponent<Shelf>().KeepItem();
                 }
-                a++;
+                logCount++;
             }
             else 
             {
@@ -78,7 +78,7 @@ public class Tree : MonoBehaviour
         }
         sample.AddComponent<Rigidbody2D>().interpolation = RigidbodyInterpolation2D.Interpolate;
         // Mass grows with the number of blocks taken: 3 logs give a mass of 4.
-        sample.GetComponent<Rigidbody2D>().mass = (float)(a + 1);
+        sample.GetComponent<Rigidbody2D>().mass = (float)(logCount + 1);
     }
 
     //Удалить информацию о блоке(TerrainGenerator не успевает удалять)
