@@ -24,7 +24,7 @@ public class Water2 : MonoBehaviour
         }
     }
 
-    private void CreateItem(GameObject _first, int _num)
+    private void CreateItem(GameObject _ball, int _num)
     {
         GameObject _gm = Instantiate(_item[_num]);
         // The new item appears at the cursor and goes straight to the hook, so it stays held.
@@ -32,6 +32,6 @@ public class Water2 : MonoBehaviour
         _hook.ActivateHook(_gm);
         _gm.name = _item[_num].name;
         // The ball is destroyed last, after its replacement is spawned and hooked.
-        Destroy(_first);
+        Destroy(_ball);
     }
 }
