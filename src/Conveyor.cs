@@ -33,8 +33,7 @@ public class Conveyor : MonoBehaviour
 
     public void Settings()
     {
-        string _n = transform.parent.name;
-        switch (_n)
+        switch (transform.parent.name)
         {
             case "Ship":
                 _ship = transform.parent.GetComponent<Ship>();
