@@ -366,15 +366,15 @@ public class Pot : MonoBehaviour
         }
     }
     /// <summary>
-    /// Adds index to the level rounded to num decimals, so exact 0 and 1 checks hold.
+    /// Adds amount to the level rounded to digits decimals, so exact 0 and 1 checks hold.
     /// </summary>
-    void Completion(float index,int num)
+    void Completion(float amount,int digits)
     {
         if(_water.transform.localScale.y==0)
         {
             _water.gameObject.SetActive(true);
         }
-        _water.transform.localScale = new Vector2(_water.transform.localScale.x,(float)System.Math.Round(_water.transform.localScale.y+index,num));
+        _water.transform.localScale = new Vector2(_water.transform.localScale.x,(float)System.Math.Round(_water.transform.localScale.y+amount,digits));
         if(_water.localScale.y==1)
         {
             // Ore and block melts start the 10 s casting timer when full.
