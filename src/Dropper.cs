@@ -96,15 +96,15 @@ public class Dropper : MonoBehaviour
                     SprayActive();
                 break;
             case 1:
-                string _fb = _currentChest.Keep();
-                if (_fb != null)
+                string _itemName = _currentChest.Keep();
+                if (_itemName != null)
                 {
                     // Spawn offset along the facing direction is 1 plus the number of pipes, so
                     // the item appears past the last pipe; 0.0174533 converts degrees to radians
                     // and -90 points out of the dropper's bottom.
-                    Vector2 _check = new Vector2(Mathf.Cos(0.0174533f * (transform.eulerAngles.z - 90)) * (1 + _power), Mathf.Sin(0.0174533f * (transform.eulerAngles.z - 90)) * (1 + _power));
-                    GameObject _itemClone = _itemManager.CreateItem(_fb);
-                    _itemClone.transform.position = new Vector2(transform.position.x + _check.x, transform.position.y + _check.y);
+                    Vector2 _offset = new Vector2(Mathf.Cos(0.0174533f * (transform.eulerAngles.z - 90)) * (1 + _power), Mathf.Sin(0.0174533f * (transform.eulerAngles.z - 90)) * (1 + _power));
+                    GameObject _itemClone = _itemManager.CreateItem(_itemName);
+                    _itemClone.transform.position = new Vector2(transform.position.x + _offset.x, transform.position.y + _offset.y);
                     // Launch force is 230 per pipe; with no pipes the item spawns one unit out
                     // with zero force.
                     _itemClone.GetComponent<Rigidbody2D>().AddForce(new Vector2(Mathf.Cos(0.0174533f * (transform.eulerAngles.z - 90)) * (230 * _power), Mathf.Sin(0.0174533f * (transform.eulerAngles.z - 90)) * (230 * _power)));
