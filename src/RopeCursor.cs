@@ -106,8 +106,8 @@ public class RopeCursor : MonoBehaviour
 
     private void CreateRope()
     {
-        GameObject _key = new GameObject();
-        _key.AddComponent<Rope>().Settings(_first.transform, _second.transform, _material, _point1.transform, _point2.transform);
+        GameObject _ropeObject = new GameObject();
+        _ropeObject.AddComponent<Rope>().Settings(_first.transform, _second.transform, _material, _point1.transform, _point2.transform);
 
         _first = null;
         _second = null;
