@@ -23,18 +23,18 @@ public class J16HammerTests : HandScene
         Click(new Vector2(4.5f, 0.5f));
         Assert.NotNull(Land.CheckBlock(4, 0));
 
-        GameObject brick = Body("Fan", new Vector2(6, 6));
-        brick.tag = "Block";
-        brick.AddComponent<Fan>().enabled = false;
+        GameObject fan = Body("Fan", new Vector2(6, 6));
+        fan.tag = "Block";
+        fan.AddComponent<Fan>().enabled = false;
         Click(new Vector2(6, 6));
         Host.SetMouse(new Vector2(3.2f, 0.4f));
         Host.Frames(20);
-        Assert.True(Vector2.Distance(new Vector2(3.5f, 0.5f), brick.transform.position) < 0.01f);
+        Assert.True(Vector2.Distance(new Vector2(3.5f, 0.5f), fan.transform.position) < 0.01f);
         Click(new Vector2(3.2f, 0.4f));
-        Assert.Same(brick, Land.CheckBlock(3, 0));
-        Assert.Same(Land.transform, brick.transform.parent);
-        Assert.Null(brick.GetComponent<Rigidbody2D>());
-        Assert.Equal(("Ground", 3, 4), (brick.tag, brick.layer, lever._mode));
+        Assert.Same(fan, Land.CheckBlock(3, 0));
+        Assert.Same(Land.transform, fan.transform.parent);
+        Assert.Null(fan.GetComponent<Rigidbody2D>());
+        Assert.Equal(("Ground", 3, 4), (fan.tag, fan.layer, lever._mode));
 
         Host.Tap(KeyCode.Escape);
         Assert.False(Hammer.enabled);
