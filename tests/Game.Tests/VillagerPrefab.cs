@@ -74,28 +74,28 @@ public static class VillagerPrefab
         s._balloon = balloon;
         s._foods = new ItemClass[0];
 
-        Rigidbody2D[] b = new[] { "Body", "LeftLeg", "RightLeg", "LeftArm", "RightArm" }
+        Rigidbody2D[] bones = new[] { "Body", "LeftLeg", "RightLeg", "LeftArm", "RightArm" }
             .Select((n, i) => Child(n, root.transform, new Vector2(i < 3 ? 0 : 0.2f, i == 0 ? 0 : i < 3 ? -0.5f : 0.2f)).AddComponent<Rigidbody2D>()).ToArray();
-        s.bones = b;
+        s.bones = bones;
         s.forces = new float[] { 10, 10, 10, 10, 10 };
-        SpriteRenderer[] r = b.Select(x => x.GetComponent<SpriteRenderer>()).ToArray();
-        (s._bodyT, s._leftFeetT, s._rightFeetT, s._leftArmT, s._rightArmT) = (r[0], r[1], r[2], r[3], r[4]);
-        Transform head = Child("Head", b[0].transform, new Vector2(0, 0.5f)).transform, arm = b[4].transform;
+        SpriteRenderer[] renderers = bones.Select(x => x.GetComponent<SpriteRenderer>()).ToArray();
+        (s._bodyT, s._leftFeetT, s._rightFeetT, s._leftArmT, s._rightArmT) = (renderers[0], renderers[1], renderers[2], renderers[3], renderers[4]);
+        Transform head = Child("Head", bones[0].transform, new Vector2(0, 0.5f)).transform, arm = bones[4].transform;
         s._headT = head.GetComponent<SpriteRenderer>();
         s._eyes = Child("Eyes", head, Vector2.zero);
-        s._bodyPan = Child("BodyPant", b[0].transform, Vector2.zero).GetComponent<SpriteRenderer>();
-        s._leftPan = Child("LeftPant", b[1].transform, Vector2.zero).GetComponent<SpriteRenderer>();
-        s._rightPan = Child("RightPant", b[2].transform, Vector2.zero).GetComponent<SpriteRenderer>();
+        s._bodyPan = Child("BodyPant", bones[0].transform, Vector2.zero).GetComponent<SpriteRenderer>();
+        s._leftPan = Child("LeftPant", bones[1].transform, Vector2.zero).GetComponent<SpriteRenderer>();
+        s._rightPan = Child("RightPant", bones[2].transform, Vector2.zero).GetComponent<SpriteRenderer>();
         m._hair = Child("Hair", head, Vector2.zero);
         m._cap = Child("Cap", head, Vector2.zero, false);
         m._mask = Child("Mask", head, Vector2.zero, false);
         m._handItem = Child("HandItem", arm, new Vector2(0, -0.3f), false);
         m._weapon = Child("Weapon", arm, new Vector2(0, -0.3f), false);
-        m._weaponBack = Child("WeaponBack", b[0].transform, Vector2.zero, false);
-        m._backpack = Child("Backpack", b[0].transform, Vector2.zero, false);
-        m._pickaxe = Child("Pickaxe", b[0].transform, Vector2.zero, false);
-        s._baloonPoint = Child("BalloonPoint", b[0].transform, new Vector2(0, 0.3f)).transform;
-        s._baloonPointFeet = Child("BalloonPointFeet", b[1].transform, new Vector2(0, -0.3f)).transform;
+        m._weaponBack = Child("WeaponBack", bones[0].transform, Vector2.zero, false);
+        m._backpack = Child("Backpack", bones[0].transform, Vector2.zero, false);
+        m._pickaxe = Child("Pickaxe", bones[0].transform, Vector2.zero, false);
+        s._baloonPoint = Child("BalloonPoint", bones[0].transform, new Vector2(0, 0.3f)).transform;
+        s._baloonPointFeet = Child("BalloonPointFeet", bones[1].transform, new Vector2(0, -0.3f)).transform;
         return Host.Prefab(root);
     }
 
