@@ -286,7 +286,7 @@ public class Constructor : MonoBehaviour
             }
 
             // Mass counts one per piece, so 4 blocks and 2 wheels give 6.
-            _ship.AddComponent<Rigidbody2D>().mass = (float) (_detail.Count + _wheelDetail.Count);
+            _ship.AddComponent<Rigidbody2D>().mass = _detail.Count + _wheelDetail.Count;
             _ship.GetComponent<Rigidbody2D>().interpolation = RigidbodyInterpolation2D.Interpolate;
 
             for(int i = 0; i < _wheelDetail.Count; i++)

@@ -16,7 +16,7 @@ public class SpoonCursor : MonoBehaviour
         if (_currentItem != null)
         {
             // The carried item eases toward the mouse with frame-rate-scaled lerp.
-            _currentItem.transform.position = Vector3.Lerp(_currentItem.transform.position, (Vector3)Vec(),Time.deltaTime*15);
+            _currentItem.transform.position = Vector3.Lerp(_currentItem.transform.position, Vec(),Time.deltaTime*15);
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))

@@ -78,7 +78,7 @@ public class Tree : MonoBehaviour
         }
         sample.AddComponent<Rigidbody2D>().interpolation = RigidbodyInterpolation2D.Interpolate;
         // Mass grows with the number of blocks taken: 3 logs give a mass of 4.
-        sample.GetComponent<Rigidbody2D>().mass = (float)(logCount + 1);
+        sample.GetComponent<Rigidbody2D>().mass = logCount + 1;
     }
 
     //Удалить информацию о блоке(TerrainGenerator не успевает удалять)
