@@ -33,8 +33,7 @@ public class Dropper : MonoBehaviour
 
         _itemManager = GameObject.Find("Manager").GetComponent<ItemManager>();
 
-        string _n = transform.parent.name;
-        switch (_n)
+        switch (transform.parent.name)
         {
             case "Ship":
                 _ship = transform.parent.GetComponent<Ship>();
@@ -75,8 +74,7 @@ public class Dropper : MonoBehaviour
 
         if (obj)
         {
-            string _n = obj.name;
-            switch (_n)
+            switch (obj.name)
             {
                 case "Chest":
                     _currentChest = obj.GetComponent<Chest>();
@@ -149,8 +147,7 @@ public class Dropper : MonoBehaviour
 
                 if (obj)
                 {
-                    string _n = obj.name;
-                    switch (_n)
+                    switch (obj.name)
                     {
                         case "Pipe":
                             // Each counted pipe is rotated to the dropper's angle so the barrel
@@ -184,8 +181,7 @@ public class Dropper : MonoBehaviour
 
                 if (obj)
                 {
-                        string _n = obj.name;
-                    switch (_n)
+                    switch (obj.name)
                     {
                         case "Pipe":
                             obj.transform.eulerAngles = new Vector3(0, 0, transform.localEulerAngles.z);
@@ -227,8 +223,7 @@ public class Dropper : MonoBehaviour
 
         if (_find)
         {
-            string _n = _find.transform.name;
-            switch (_n)
+            switch (_find.transform.name)
             {
                 case "BarMaker":
                     _find.transform.GetComponent<BarMaker>().Put(_sp, _index);
